@@ -1,0 +1,322 @@
+using System;
+using System.Collections.Generic;
+using Assets.Scripts.Events;
+using Assets.Scripts.Interfaces;
+using Assets.Scripts.Level;
+using Assets.Scripts.SelfEventSystem;
+using Assets.Scripts.Share;
+using UnityEngine;
+using UnityEngine.UI;
+using Vexe.Runtime.Extensions;
+using Zenject;
+
+namespace Assets.Scripts.Controllers
+{
+	/// <summary>
+	/// Keeps the ordered row of charges. Index centerPosition sits at the launch pivot, the charges
+	/// before it extend left from the left pivot, and the charges after it extend right from the
+	/// right pivot.
+	/// </summary>
+	public class CommandPanelController : MonoEventBehavior, IEvent, IEvent<InitializeCommandPanel, bool, ChargeCount[]>, IEvent<AddNewChargesOnBoard, ChargeCount[]>, IEvent<DestroyAllChargesCommandPanel>, IEvent<SetButtonStateCommandPanel, bool>, IEvent<LeftButtonPressCommandPanel>, IEvent<RightButtonPressCommandPanel>, IEvent<SetBombButtonStateCommandPanel, bool>
+	{
+		private readonly List<GameObject> charges = new List<GameObject>();
+
+		private IGameObjectPool<GameObjectTypes> gameObjectPool;
+
+		private Vector3 chargePivotPointPosition;
+
+		private Vector3 leftBoardPivotPosition;
+
+		private Vector3 rightBoardPivotPosition;
+
+		private int centerPosition;
+		private bool btnEnabled = true;
+		private GameObject selectedCharge;
+
+		private bool isDemo;
+
+		private GameObject bombButton;
+		[Inject]
+		private readonly IGenericGameObjectCache<GameObjectTypes> gameObjectCache;
+
+		public void InitializeGameObjects()
+		{
+			chargePivotPointPosition = gameObjectCache.GetSingleGameObjectChecked(GameObjectTypes.ChargePivotPoint).transform.position;
+			leftBoardPivotPosition = gameObjectCache.GetSingleGameObjectChecked(GameObjectTypes.ElectronLeftBoardPivot).transform.position;
+			rightBoardPivotPosition = gameObjectCache.GetSingleGameObjectChecked(GameObjectTypes.PositronRightBoardPivot).transform
+				.position;
+			GameObject singleGameObjectChecked = gameObjectCache.GetSingleGameObjectChecked(GameObjectTypes.Level);
+			gameObjectPool = singleGameObjectChecked.GetInterfaceChecked<IGameObjectPool<GameObjectTypes>>();
+			// The bomb button stays hidden until SetBombButtonStateCommandPanel shows it.
+			bombButton = gameObjectCache.GetSingleGameObject(GameObjectTypes.BombButton);
+			bombButton.SetActive(value: false);
+		}
+
+		private void InitializeCenterPosition()
+		{
+			// With 5 charges the center is 2. With 4 it is also 2, the right one of the middle
+			// pair.
+			centerPosition = charges.Count / 2;
+		}
+
+		private void DrawChargesOnBoard()
+		{
+			int num = charges.Count;
+			if (num > 0)
+			{
+				// Charges are spaced 4 units apart and the center index is skipped. Example with
+				// center 2: index 1 sits at the left pivot, index 0 at left pivot minus 4 on x,
+				// index 3 at the right pivot and index 4 at right pivot plus 4.
+				int num2 = centerPosition - 1;
+				for (int i = 0; i <= num2; i++)
+				{
+					GameObject gameObject = charges[i];
+					gameObject.transform.position = leftBoardPivotPosition - new Vector3(4f * (float)(num2 - i), 0f, 0f);
+				}
+				int num3 = centerPosition + 1;
+				for (int j = num3; j < num; j++)
+				{
+					GameObject gameObject2 = charges[j];
+					gameObject2.transform.position = rightBoardPivotPosition + new Vector3(4f * (float)(j - num3), 0f, 0f);
+				}
+			}
+		}
+
+		private void DrawLaunchCharge()
+		{
+			if (charges.Count > 0)
+			{
+				selectedCharge = charges[centerPosition];
+				selectedCharge.transform.position = chargePivotPointPosition;
+				selectedCharge.SetActive(value: true);
+				aggregator.Publish(InitializeLaunchCharge.Tag, selectedCharge);
+			}
+		}
+
+		private void AddCharges(ChargeCount[] chargesCount)
+		{
+			// Entries with a count of zero or less are skipped. For each other entry, the scan
+			// starts after the previous block and stops at the first charge of a different type,
+			// or at the end. The new block is inserted at that index.
+			int num = -1;
+			foreach (ChargeCount chargeCount in chargesCount)
+			{
+				if (chargeCount.Count <= 0)
+				{
+					continue;
+				}
+				GameObjectTypes gameObjectTypes = GameObjectTypes.Empty;
+				GameObject gameObject;
+				do
+				{
+					num++;
+					gameObject = ((num < charges.Count) ? charges[num] : null);
+					if (gameObject != null)
+					{
+						gameObjectTypes = gameObject.GetGameObjectType<GameObjectTypes>();
+					}
+				}
+				while (gameObjectTypes == chargeCount.ChargeType && gameObject != null);
+				for (int j = 0; j < chargeCount.Count; j++)
+				{
+					gameObject = gameObjectPool.GetObjectFromPool(chargeCount.ChargeType);
+					gameObject.SetActive(value: true);
+					charges.Insert(num, gameObject);
+					aggregator.Publish(InitializeOnBoardCharge.Tag, gameObject);
+				}
+				// Leaves num on the last inserted index, so the next scan starts right after this
+				// block.
+				num += (int)chargeCount.Count - 1;
+			}
+			if (selectedCharge != null)
+			{
+				// Inserting before the selected charge shifts its index. Looking it up again keeps
+				// the same charge at the launch point.
+				centerPosition = charges.IndexOf(selectedCharge);
+			}
+		}
+
+		private void ReturnChargeOnBoard(GameObject charge)
+		{
+			aggregator.Publish(ReturnOnBoardCharge.Tag, charge);
+		}
+
+		private void DestroyAllCharges()
+		{
+			charges.Foreach(delegate(GameObject c)
+			{
+				gameObjectPool.ReturnObjectToPool(c);
+			});
+		}
+
+		private void DoLaunchButtonPressed()
+		{
+			aggregator.Publish(LaunchBtnPressedCommandPanel.Tag, selectedCharge);
+			charges.Remove(selectedCharge);
+			// After the removal the next charge slides into centerPosition, so the index moves
+			// only when it ran past the end. Example: 3 charges with center 2 leave 2 charges with
+			// center 1.
+			if (centerPosition >= charges.Count && centerPosition > 0)
+			{
+				centerPosition--;
+			}
+			if (charges.Count == 0)
+			{
+				aggregator.Publish(HasNoChargesCommandPanel.Tag);
+			}
+			DrawChargesOnBoard();
+			DrawLaunchCharge();
+		}
+		public void OnLaunchButtonPressed()
+		{
+			if (!isDemo&&btnEnabled)
+				DoLaunchButtonPressed();
+		}
+
+		private void DoBombButtonPressed()
+		{
+			aggregator.Publish(BombButtonPressedCommandPanel.Tag);
+		}
+
+		private bool IsBtnsAvailable()
+		{
+			return !isDemo && btnEnabled;
+		}
+
+		public void OnBombButtonPressed()
+		{
+			if (!IsBtnsAvailable())
+			{
+				return;
+			}
+			DoBombButtonPressed();
+		}
+
+		private void LeftButtonPressed()
+		{
+			if (centerPosition > 0 && selectedCharge != null)
+			{
+				centerPosition--;
+				// The old selection keeps its list index, and DrawChargesOnBoard moves it back
+				// into the row.
+				ReturnChargeOnBoard(selectedCharge);
+				DrawChargesOnBoard();
+				DrawLaunchCharge();
+			}
+		}
+
+		private void DoLeftButtonPressed()
+		{
+			// Moving the selection needs at least two charges.
+			if (charges.Count > 1)
+			{
+				LeftButtonPressed();
+			}
+		}
+
+		public void OnLeftButtonPressed()
+		{
+			if (!IsBtnsAvailable())
+			{
+				return;
+			}
+			DoLeftButtonPressed();
+		}
+
+		private void RightButtonPressed()
+		{
+			if (centerPosition < charges.Count - 1 && selectedCharge != null)
+			{
+				centerPosition++;
+				ReturnChargeOnBoard(selectedCharge);
+				DrawChargesOnBoard();
+				DrawLaunchCharge();
+			}
+		}
+
+		public void DoRightButtonPressed()
+		{
+			if (charges.Count > 1)
+			{
+				RightButtonPressed();
+			}
+		}
+
+		public void OnRightButtonPressed()
+		{
+			if (!IsBtnsAvailable())
+			{
+				return;
+			}
+			DoRightButtonPressed();
+		}
+
+		/// <summary>
+		/// Pivots and the pool must be cached before AddCharges draws from the pool. The center can
+		/// only be computed once charges exist.
+		/// </summary>
+		public void Handle(InitializeCommandPanel tevent, bool inIsDemo, ChargeCount[] inChargeCounts)
+		{
+			InitializeGameObjects();
+			isDemo = inIsDemo;
+			AddCharges(inChargeCounts);
+			InitializeCenterPosition();
+			DrawChargesOnBoard();
+			DrawLaunchCharge();
+			if (charges.Count == 0)
+			{
+				aggregator.Publish(HasNoChargesCommandPanel.Tag);
+			}
+		}
+
+		public void Handle(AddNewChargesOnBoard tevent, ChargeCount[] inChargeCounts)
+		{
+			bool flag = charges.Count > 0;
+			AddCharges(inChargeCounts);
+			// The launch charge is drawn only when the board was empty before. Otherwise the
+			// current selection stays at the pivot.
+			if (!flag && charges.Count > 0)
+			{
+				InitializeCenterPosition();
+			}
+			DrawChargesOnBoard();
+			if (!flag && charges.Count > 0)
+			{
+				DrawLaunchCharge();
+			}
+		}
+
+		public void Handle(DestroyAllChargesCommandPanel tevent)
+		{
+			DestroyAllCharges();
+		}
+
+		public void Handle(SetButtonStateCommandPanel tevent, bool state)
+		{
+			btnEnabled = state;
+			// Toggles each direct child rather than the panel itself, so this component stays
+			// active and keeps receiving events.
+			foreach (Transform item in gameObject.transform)
+			{
+				item.gameObject.SetActive(state);
+			}
+		}
+		/// <summary>
+		/// Event-driven moves skip the demo and enabled checks that the UI entry points apply.
+		/// </summary>
+		public void Handle(LeftButtonPressCommandPanel tevent)
+		{
+			DoLeftButtonPressed();
+		}
+
+		public void Handle(RightButtonPressCommandPanel tevent)
+		{
+			DoRightButtonPressed();
+		}
+
+		public void Handle(SetBombButtonStateCommandPanel tevent, bool state)
+		{
+			bombButton.SetActive(state);
+		}
+	}
+}

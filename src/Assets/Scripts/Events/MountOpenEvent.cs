@@ -1,0 +1,9 @@
+using Assets.Scripts.SelfEventSystem;
+
+namespace Assets.Scripts.Events
+{
+    /// <summary>
+    /// Carries no payload; only the event type itself matters.
+    /// </summary>
+    public class MountOpenEvent : Event<MountOpenEvent>{}
+}

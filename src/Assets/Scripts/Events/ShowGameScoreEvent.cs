@@ -1,0 +1,11 @@
+using Assets.Scripts.SelfEventSystem;
+
+namespace Assets.Scripts.Events
+{
+    /// <summary>
+    /// Carries the integer game score to be shown.
+    /// </summary>
+    public class ShowGameScoreEvent: Event<ShowGameScoreEvent, int>
+    {
+    }
+}
