@@ -1,4 +1,3 @@
-using Assets.DataStructures.Scenes;
 using Assets.Scripts.Managers;
 using UnityEngine;
 using Zenject;

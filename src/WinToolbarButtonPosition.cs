@@ -1,4 +1,3 @@
-using Assets.Scripts.Misc;
 using Assets.Scripts.Share;
 using UnityEngine;
 

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Zenject.Internal;
 using ModestTree;
 
 namespace Zenject

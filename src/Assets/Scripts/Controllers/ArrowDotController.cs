@@ -4,7 +4,7 @@ namespace Assets.Scripts.Controllers
     using Events;
     using Interfaces;
     using SelfEventSystem;
-    using Share;
+    using Assets.Scripts.Share;
     using UnityEngine;
     using UnityEngine.EventSystems;
     using Vexe.Runtime.Types;

@@ -16,9 +16,9 @@ namespace Assets.Scripts.Controllers
 
         void Start()
         {
-            Level[] levels = levelsManager.GetLevels(chapter);
+            Managers.Level[] levels = levelsManager.GetLevels(chapter);
             int count = 0;
-            foreach (Level info in levels)
+            foreach (Managers.Level info in levels)
                 if (levelsManager.IsLevelComplited(info))
                     count++;
 

@@ -1,6 +1,5 @@
 using Assets.Scripts.SelfEventSystem;
 using Assets.Scripts.Share;
-using DG.Tweening;
 using UnityEngine;
 using Vexe.Runtime.Extensions;
 

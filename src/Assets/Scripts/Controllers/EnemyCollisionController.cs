@@ -1,6 +1,5 @@
 using Assets.Scripts.Controllers;
 using Assets.Scripts.Events;
-using DG.Tweening;
 using UnityEngine;
 
 namespace Assets.Scripts.Controllers

@@ -1,5 +1,4 @@
 using Assets.Scripts.SelfEventSystem;
-using DG.Tweening;
 using UnityEngine;
 
 namespace Assets.Scripts.Controllers

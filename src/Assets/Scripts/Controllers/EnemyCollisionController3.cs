@@ -1,7 +1,6 @@
 using Assets.Scripts.Controllers;
 using Assets.Scripts.Events;
 using Assets.Scripts.SelfEventSystem;
-using DG.Tweening;
 using UnityEngine;
 
 namespace Assets.Scripts.Controllers

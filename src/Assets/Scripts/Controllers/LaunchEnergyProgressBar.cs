@@ -1,4 +1,3 @@
-using Assets.Scripts.Controllers.Constants;
 using Assets.Scripts.Controllers.Enums;
 
 using Assets.Scripts.Events;

@@ -13,7 +13,7 @@ namespace Assets.Scripts.Controllers
         private readonly ScenesChangeManager scenesChangeManager;
 
         public int LevelIndex;
-        public Level Level;
+        public Managers.Level Level;
 
         public Text Text;
         public void Button1Click()

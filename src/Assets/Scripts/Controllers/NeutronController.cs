@@ -11,6 +11,7 @@ namespace Assets.Scripts.Controllers
     /// ignored.
     /// </summary>
     public class NeutronController : MonoEventBehavior, 
+        IEvent<LowSpeedCharge, GameObject>,
         IEvent<DestroyCharge, GameObject>,
         IEvent<ActivateDustCharge, GameObject>
     {

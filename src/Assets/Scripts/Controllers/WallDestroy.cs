@@ -1,5 +1,4 @@
 using Assets.Scripts.Events;
-using Assets.Scripts.Misc;
 using Assets.Scripts.SelfEventSystem;
 using Assets.Scripts.Share;
 using UnityEngine;

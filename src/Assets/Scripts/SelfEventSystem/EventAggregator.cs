@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using Assets.Scripts.Extensions;
+using UnityEngine;
 
 namespace Assets.Scripts.SelfEventSystem
 {
@@ -99,6 +100,42 @@ namespace Assets.Scripts.SelfEventSystem
             }
         }
 
+        /// <summary>
+        /// Like the untargeted PublishProt, but only live subscribers that are MonoBehaviours on a
+        /// GameObject passing the filter are called, as MonoEventAggregator's targeted and filtered
+        /// overloads do. Collected subscribers are pruned the same way.
+        /// </summary>
+        protected virtual void PublishProt(Func<GameObject, bool> filterFunc, Type targetEvent, params object[] parameters)
+        {
+            Handler[] toNotify;
+
+            lock(handlers)
+            {
+                toNotify = handlers.ToArray();
+            }
+
+            var dead = toNotify
+                .Where(handler =>
+                {
+                    // Unity's == also treats a destroyed component as null, so it is skipped.
+                    var mono = handler.Target as MonoBehaviour;
+                    if (mono == null || !filterFunc(mono.gameObject))
+                    {
+                        return handler.IsDead;
+                    }
+                    return !handler.Handle(targetEvent, parameters);
+                })
+                .ToList();
+
+            if(dead.Any())
+            {
+                lock(handlers)
+                {
+                    dead.Apply(x => handlers.Remove(x));
+                }
+            }
+        }
+
         public virtual void Publish<TEvent>(TEvent targetEvent)
             where TEvent : Event<TEvent>
         {
@@ -139,6 +176,85 @@ namespace Assets.Scripts.SelfEventSystem
             PublishProt(typeof (TEvent), targetEvent, arg1, arg2, arg3, arg4, arg5);
         }
 
+        public virtual void Publish<TEvent>(GameObject target, TEvent targetEvent)
+            where TEvent : Event<TEvent>
+        {
+            PublishProt(gameObject => gameObject == target, typeof (TEvent), targetEvent);
+        }
+
+        public virtual void Publish<TEvent, TArg1>(GameObject target, TEvent targetEvent, TArg1 arg1)
+            where TEvent : Event<TEvent, TArg1>
+        {
+            PublishProt(gameObject => gameObject == target, typeof (TEvent), targetEvent, arg1);
+        }
+
+        public virtual void Publish<TEvent, TArg1, TArg2>(GameObject target, TEvent targetEvent, TArg1 arg1, TArg2 arg2)
+            where TEvent : Event<TEvent, TArg1, TArg2>
+        {
+            PublishProt(gameObject => gameObject == target, typeof (TEvent), targetEvent, arg1, arg2);
+        }
+
+        public virtual void Publish<TEvent, TArg1, TArg2, TArg3>(GameObject target, TEvent targetEvent, TArg1 arg1, TArg2 arg2,
+            TArg3 arg3)
+            where TEvent : Event<TEvent, TArg1, TArg2, TArg3>
+        {
+            PublishProt(gameObject => gameObject == target, typeof (TEvent), targetEvent, arg1, arg2, arg3);
+        }
+
+        public virtual void Publish<TEvent, TArg1, TArg2, TArg3, TArg4>(GameObject target, TEvent targetEvent, TArg1 arg1,
+            TArg2 arg2, TArg3 arg3, TArg4 arg4)
+            where TEvent : Event<TEvent, TArg1, TArg2, TArg3, TArg4>
+        {
+            PublishProt(gameObject => gameObject == target, typeof (TEvent), targetEvent, arg1, arg2, arg3, arg4);
+        }
+
+        public virtual void Publish<TEvent, TArg1, TArg2, TArg3, TArg4, TArg5>(GameObject target, TEvent targetEvent,
+            TArg1 arg1, TArg2 arg2, TArg3 arg3, TArg4 arg4, TArg5 arg5)
+            where TEvent : Event<TEvent, TArg1, TArg2, TArg3, TArg4, TArg5>
+        {
+            PublishProt(gameObject => gameObject == target, typeof (TEvent), targetEvent, arg1, arg2, arg3, arg4, arg5);
+        }
+
+        public virtual void Publish<TEvent>(Func<GameObject, bool> filterFunc, TEvent targetEvent)
+            where TEvent : Event<TEvent>
+        {
+            PublishProt(filterFunc, typeof (TEvent), targetEvent);
+        }
+
+        public virtual void Publish<TEvent, TArg1>(Func<GameObject, bool> filterFunc, TEvent targetEvent, TArg1 arg1)
+            where TEvent : Event<TEvent, TArg1>
+        {
+            PublishProt(filterFunc, typeof (TEvent), targetEvent, arg1);
+        }
+
+        public virtual void Publish<TEvent, TArg1, TArg2>(Func<GameObject, bool> filterFunc, TEvent targetEvent, TArg1 arg1,
+            TArg2 arg2)
+            where TEvent : Event<TEvent, TArg1, TArg2>
+        {
+            PublishProt(filterFunc, typeof (TEvent), targetEvent, arg1, arg2);
+        }
+
+        public virtual void Publish<TEvent, TArg1, TArg2, TArg3>(Func<GameObject, bool> filterFunc, TEvent targetEvent,
+            TArg1 arg1, TArg2 arg2, TArg3 arg3)
+            where TEvent : Event<TEvent, TArg1, TArg2, TArg3>
+        {
+            PublishProt(filterFunc, typeof (TEvent), targetEvent, arg1, arg2, arg3);
+        }
+
+        public virtual void Publish<TEvent, TArg1, TArg2, TArg3, TArg4>(Func<GameObject, bool> filterFunc, TEvent targetEvent,
+            TArg1 arg1, TArg2 arg2, TArg3 arg3, TArg4 arg4)
+            where TEvent : Event<TEvent, TArg1, TArg2, TArg3, TArg4>
+        {
+            PublishProt(filterFunc, typeof (TEvent), targetEvent, arg1, arg2, arg3, arg4);
+        }
+
+        public virtual void Publish<TEvent, TArg1, TArg2, TArg3, TArg4, TArg5>(Func<GameObject, bool> filterFunc,
+            TEvent targetEvent, TArg1 arg1, TArg2 arg2, TArg3 arg3, TArg4 arg4, TArg5 arg5)
+            where TEvent : Event<TEvent, TArg1, TArg2, TArg3, TArg4, TArg5>
+        {
+            PublishProt(filterFunc, typeof (TEvent), targetEvent, arg1, arg2, arg3, arg4, arg5);
+        }
+
         protected class Handler
         {
             private readonly Dictionary<Type, MethodInfo> supportedHandlers =
@@ -171,6 +287,14 @@ namespace Assets.Scripts.SelfEventSystem
             public bool IsDead
             {
                 get { return reference.Target == null; }
+            }
+
+            /// <summary>
+            /// The subscriber itself, or null once it has been collected.
+            /// </summary>
+            public object Target
+            {
+                get { return reference.Target; }
             }
 
             public bool Matches(object instance)

@@ -1,8 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Assets.Scripts.SoundEffects;
-using Assets.Scripts.UI.Social;
-using UI.Windows;
 
 
 namespace Assets.Scripts.Share

@@ -1,7 +1,5 @@
 using System;
-using Assets.Scripts.Config;
 using Assets.Scripts.Interfaces;
-using Assets.Scripts.Misc;
 using Assets.Scripts.Share;
 using UnityEngine;
 using Zenject;
