@@ -1,6 +1,11 @@
+using System.Collections.Generic;
 using System.IO;
 using Assets.Scripts.Controllers;
+using Assets.Scripts.Events;
+using Assets.Scripts.Managers;
+using Assets.Scripts.SelfEventSystem;
 using Player;
+using UnityEngine;
 using Xunit;
 
 // The engine stand-in is one static world, so tests run one at a time.
@@ -10,17 +15,17 @@ namespace Game.Tests
 {
     /// <summary>
     /// The game as the player starts it: a fresh engine, GlobalInstaller, the splash scene; commands
-    /// go through the host as a user's would.
+    /// go through the host as a user's would. With a prefs file, settings last between runs.
     /// </summary>
     public class Play
     {
         private readonly StringWriter output = new StringWriter();
 
-        public Play()
+        public Play(string prefsPath = null)
         {
             // A static count of enemies still flying in; a new program starts it at zero.
             EnemySmallMovingScript.CountColliders = 0;
-            Host = new Host(output);
+            Host = new Host(output, prefsPath);
             Host.Start();
         }
 
@@ -37,6 +42,61 @@ namespace Game.Tests
                 Host.Execute(line);
             }
             return output.ToString().Substring(start);
+        }
+
+        /// <summary>
+        /// Opens level NUMBER of CHAPTER from the main menu, first completing the level before it.
+        /// </summary>
+        public string Open(string chapter, int number)
+        {
+            if (number > 1)
+            {
+                PlayerPrefs.SetInt("Complete_" + chapter + "_" + (number - 2), 1);
+            }
+            return Run(Application.loadedLevelName == "SplashScene" ? "wait 3.1" : "",
+                "click MainMenuButtons ButtonChooseChapterClick " + chapter, "click LevelButtonsPanel/" + number + " Button1Click");
+        }
+
+        public SceneSharingInfo Shared
+        {
+            get { return Host.Container.Resolve<ScenesChangeManager>().SceneSharingInfo; }
+        }
+
+        /// <summary>
+        /// Subscribes a listener standing for the code outside the scripts that would handle
+        /// these events.
+        /// </summary>
+        public Heard Listen()
+        {
+            var heard = new Heard();
+            Host.Container.Resolve<IEventAggregator>().Subscribe(heard);
+            return heard;
+        }
+    }
+
+    public class Heard : IEvent<CollisionEnterEvent, GameObject, GameObject>, IEvent<BombButtonPressedCommandPanel>,
+        IEvent<HasNoChargesCommandPanel>, IEvent<AllFilesDownloadEvent, FileDownloadManager>
+    {
+        public readonly List<string> Events = new List<string>();
+
+        public void Handle(CollisionEnterEvent e, GameObject first, GameObject second)
+        {
+            Events.Add("collision " + first.name + " " + second.name);
+        }
+
+        public void Handle(BombButtonPressedCommandPanel e)
+        {
+            Events.Add("bomb");
+        }
+
+        public void Handle(HasNoChargesCommandPanel e)
+        {
+            Events.Add("no charges");
+        }
+
+        public void Handle(AllFilesDownloadEvent e, FileDownloadManager manager)
+        {
+            Events.Add("all downloaded");
         }
     }
 }
