@@ -48,7 +48,7 @@ namespace UnityEngine
         {
             var source = original as GameObject ?? ((Component)(Object)original).gameObject;
             var map = new Dictionary<Object, Object>();
-            var copy = Engine.Clone(source, map);
+            Engine.Clone(source, map);
             return (T)map[original];
         }
 
