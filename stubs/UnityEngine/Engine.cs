@@ -239,7 +239,7 @@ namespace UnityEngine
 
         internal static void StopCoroutine(MonoBehaviour owner, IEnumerator body)
         {
-            routines.RemoveAll(r => r.Owner == (object)owner && (body == null || r.Body == body));
+            routines.RemoveAll(r => r.Owner == (object)owner && r.Body == body);
         }
 
         private static void Step(Routine routine)

@@ -175,8 +175,6 @@ namespace UnityEngine
 
         public Vector3 center;
         public Vector3 size;
-
-        public Vector3 extents { get { return size / 2; } }
     }
 
     public static class Mathf
