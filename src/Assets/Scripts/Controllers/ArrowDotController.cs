@@ -296,11 +296,11 @@ namespace Assets.Scripts.Controllers
         {
             if (AllowDrag)
             {
-                Vector3 screenPos = Camera.main.WorldToScreenPoint(EndPoint);
+                var direction = (EndPoint - StartPoint).normalized;
+                Vector3 screenPos = Camera.main.WorldToScreenPoint(EndPoint - direction*FingerGap);
                 screenPos = new Vector2(screenPos.x + eventData.delta.x, screenPos.y + eventData.delta.y);
                 screenPos = Camera.main.ScreenToWorldPoint(screenPos);
-                var direction = ((Vector2)screenPos - StartPoint).normalized;
-                EndPoint = (Vector2)screenPos + direction;
+                EndPoint = (Vector2)screenPos;
             }
         }
 
