@@ -136,12 +136,19 @@ namespace Player
                 case "click":
                     var target = Find(w[1], true);
                     var button = target.GetComponent<Button>();
-                    if (button != null && !button.enabled)
+                    if (button == null || !button.enabled)
                     {
-                        output.WriteLine(w[1] + ": the button is disabled");
+                        output.WriteLine(w[1] + (button == null ? ": not a button" : ": the button is disabled"));
                         return true;
                     }
-                    Send(target, w[2], w.Skip(3).Cast<object>().ToArray());
+                    if (w.Length == 2)
+                    {
+                        button.onClick.Invoke();
+                    }
+                    else
+                    {
+                        Send(target, w[2], w.Skip(3).Cast<object>().ToArray());
+                    }
                     return true;
                 case "type":
                     var field = Find(w[1], true);

@@ -23,7 +23,7 @@ namespace Player
             Engine.RegisterScene("MainMenuScene", MainMenu);
             Engine.RegisterScene("ChapterScene", Chapter);
             Engine.RegisterScene("GameScene", Game);
-            Engine.RegisterScene("ToBeContinueScene", () => Add<ToBeContinueScene>(Obj("ToBeContinue")));
+            Engine.RegisterScene("ToBeContinueScene", () => Add<ToBeContinueScene>(Clickable(Obj("ToBeContinue"))));
             // None of the purchase screen's code is in the scripts.
             Engine.RegisterScene("PurchaseScene", () => { });
         }
@@ -46,6 +46,15 @@ namespace Player
         private static T Add<T>(GameObject go) where T : Component
         {
             return go.AddComponent<T>();
+        }
+
+        /// <summary>
+        /// Gives GO a Button whose click calls a method of GO's own scripts.
+        /// </summary>
+        private static GameObject Clickable(GameObject go)
+        {
+            Add<Button>(go);
+            return go;
         }
 
         private static Sprite Blank()
@@ -85,12 +94,13 @@ namespace Player
         private static void MainMenu()
         {
             var canvas = Obj("Canvas", ui: true);
-            Add<MainMenuButtons>(Obj("MainMenuButtons", canvas, ui: true));
+            var menu = Add<MainMenuButtons>(Obj("MainMenuButtons", canvas, ui: true));
             for (var i = 0; i < Chapters.Length; i++)
             {
                 var button = Obj(Chapters[i], canvas, 0, 300 - 150 * i, true);
                 Add<Image>(button).sprite = Blank();
-                Add<Button>(button);
+                var chapter = Chapters[i];
+                Add<Button>(button).onClick.AddListener(() => menu.ButtonChooseChapterClick(chapter));
                 Label("Text", button, Chapters[i]);
                 var progress = Obj("Progress", button, ui: true);
                 Add<Image>(progress);
@@ -107,7 +117,7 @@ namespace Player
             Add<EarthGrowing>(Obj("Earth", canvas, 0, -400, true));
             foreach (var name in new[] { "MusicOn", "SoundOn" })
             {
-                var toggle = Obj(name == "MusicOn" ? "MusicButton" : "SoundButton", canvas, ui: true);
+                var toggle = Clickable(Obj(name == "MusicOn" ? "MusicButton" : "SoundButton", canvas, ui: true));
                 Add<Image>(toggle);
                 var check = Add<SetingsCheckButton>(toggle);
                 check.ParamName = name;
@@ -118,7 +128,7 @@ namespace Player
                 check.UnCheckedImageSprite = Blank();
                 check.UnCheckedImageSprite.name = "Unchecked";
             }
-            var purchase = Obj("PurchaseButton", canvas, ui: true);
+            var purchase = Clickable(Obj("PurchaseButton", canvas, ui: true));
             Add<PurchaseButton>(purchase);
             Add<ButtonPulse>(purchase);
             Add<FPSScript>(Label("FPS", canvas, "").gameObject);
@@ -140,7 +150,7 @@ namespace Player
             buttons.LevelButtonPrefab = LevelButtonPrefab("LevelButton", true);
             buttons.LevelButtonCompletedPrefab = LevelButtonPrefab("LevelButtonCompleted", true);
             buttons.LevelButtonDisablePrefab = LevelButtonPrefab("LevelButtonDisable", false);
-            Add<ChapterSceneBackButton>(Obj("BackButton", ui: true));
+            Add<ChapterSceneBackButton>(Clickable(Obj("BackButton", ui: true)));
         }
 
         private static GameObjectTypeHolder Typed(GameObject go, GameObjectTypes type)
@@ -154,7 +164,6 @@ namespace Player
         {
             Add<GameSceneInstaller>(Obj("GameSceneInstaller"));
             Add<Camera>(Obj("Main Camera")).orthographicSize = 50;
-            Add<GameSceneStarter>(Obj("GameSceneStarter"));
 
             var level = Obj("Level");
             Typed(level, GameObjectTypes.Level);
@@ -192,14 +201,13 @@ namespace Player
             Add<GameProgressPanel>(progress);
 
             var panel = Obj("CommandPanel", canvas, ui: true);
-            Add<CommandPanelController>(panel);
-            foreach (var name in new[] { "LeftButton", "LaunchButton", "RightButton" })
-            {
-                Add<Button>(Obj(name, panel, ui: true));
-            }
+            var commands = Add<CommandPanelController>(panel);
+            Add<Button>(Obj("LeftButton", panel, ui: true)).onClick.AddListener(commands.OnLeftButtonPressed);
+            Add<Button>(Obj("LaunchButton", panel, ui: true)).onClick.AddListener(commands.OnLaunchButtonPressed);
+            Add<Button>(Obj("RightButton", panel, ui: true)).onClick.AddListener(commands.OnRightButtonPressed);
             var bomb = Obj("BombButton", canvas, ui: true);
             Typed(bomb, GameObjectTypes.BombButton);
-            Add<Button>(bomb);
+            Add<Button>(bomb).onClick.AddListener(commands.OnBombButtonPressed);
             Add<GameGetBombElementsPosition>(bomb);
             Add<GameExplodeButtonPosition>(Obj("ExplodeButton", canvas, ui: true));
             Add<GameGet2XElementsButtonPosition>(Obj("X2Button", canvas, ui: true));
@@ -215,8 +223,11 @@ namespace Player
             appear.ShadowObject = Label("WinLabelShadow", win, "Level complete").gameObject;
             appear.LabelObject.SetActive(false);
             appear.ShadowObject.SetActive(false);
-            Add<GoToScene>(Obj("NextButton", win, ui: true));
+            Add<GoToScene>(Clickable(Obj("NextButton", win, ui: true)));
             Add<WinToolbarButtonPosition>(Obj("WinToolbarButton", win, 100, 0, true));
+
+            // Last, so the objects it sets going (fields, panel, arrows) have started first.
+            Add<GameSceneStarter>(Obj("GameSceneStarter"));
         }
 
         private static GameObjectPool.PoolElement[] PoolElements()

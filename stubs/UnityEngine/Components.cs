@@ -1,5 +1,7 @@
 // Stand-in for Unity's built-in components and assets (rendering, particles, 2D physics, audio, camera), written
 // from this game's calls. They only hold their values for the host to print: nothing is drawn, simulated or heard.
+// A particle system's duration (1 s) and start lifetime (0.5 s) are values chosen for this stand-in, not read from the
+// game's prefabs; the explosions' destroy timing follows from them.
 using System.Linq;
 
 namespace UnityEngine

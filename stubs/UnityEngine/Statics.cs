@@ -1,5 +1,5 @@
 // Stand-in for Unity's static services (Time, Random, Screen, Application, Input, PlayerPrefs, Resources, Debug) and
-// attributes, written from this game's calls. Prefs are kept in memory and in the file Engine.PrefsPath names.
+// attributes, written from this game's calls. Prefs are kept in memory and in the file PlayerPrefs.FilePath names.
 using System;
 using System.Collections.Generic;
 using System.IO;

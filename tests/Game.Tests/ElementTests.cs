@@ -70,7 +70,7 @@ namespace Game.Tests
             play.Run("wait 1.5");
             Assert.NotEqual(3, charge.transform.localScale.x);
 
-            play.Run("click CommandPanel OnLaunchButtonPressed");
+            play.Run("click LaunchButton");
             Assert.Equal(3, charge.transform.localScale.x);
             Assert.True(charge.GetComponent<Collider2D>().enabled);
             Assert.True(charge.transform.Find("Particle System").gameObject.activeSelf);
@@ -127,6 +127,7 @@ namespace Game.Tests
             Assert.NotEqual(scale, pulse.localScale.x);
             Assert.InRange(pulse.localScale.x, 1, 1.15f);
 
+            play = new Play();
             play.Open("Advance", 11);
             var ring = play.Host.Find("EnemyRing", true);
             var ray = ring.transform.Find("Ray").GetComponent<SpriteRenderer>();

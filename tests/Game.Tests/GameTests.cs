@@ -28,17 +28,18 @@ namespace Game.Tests
             var waiting = ChargeAt(-20, -45);
             Assert.False(play.Host.Find("BombButton", false).activeSelf);
 
-            play.Run("click CommandPanel OnLeftButtonPressed");
+            play.Run("click LeftButton");
             Assert.Equal(new Vector3(0, -40, 0), waiting.transform.position);
             Assert.Equal(new Vector3(20, -45, 0), selected.transform.position);
 
-            play.Run("click CommandPanel OnLaunchButtonPressed");
+            play.Run("click LaunchButton");
             Assert.True(waiting.GetComponent<CircleCollider2D>().enabled);
             Assert.Equal(new Vector3(0, -40, 0), selected.transform.position);
             Assert.False(selected.GetComponent<CircleCollider2D>().enabled);
 
             var heard = play.Listen();
-            play.Run("send SetBombButtonStateCommandPanel true", "click CommandPanel OnBombButtonPressed");
+            Assert.Contains("error: no active object BombButton", play.Run("click BombButton"));
+            play.Run("send SetBombButtonStateCommandPanel true", "click BombButton");
             Assert.True(play.Host.Find("BombButton", false).activeSelf);
             Assert.Equal(new[] { "bomb" }, heard.Events);
         }
@@ -50,9 +51,9 @@ namespace Game.Tests
             play.Open("Basic", 1);
             var heard = play.Listen();
 
-            play.Run("click CommandPanel OnLaunchButtonPressed");
+            play.Run("click LaunchButton");
             Assert.Empty(heard.Events);
-            play.Run("click CommandPanel OnLaunchButtonPressed");
+            play.Run("click LaunchButton");
 
             Assert.Equal(new[] { "no charges" }, heard.Events);
         }
@@ -64,7 +65,7 @@ namespace Game.Tests
             play.Open("Basic", 1);
             var selected = ChargeAt(0, -40);
 
-            play.Run("send SetButtonStateCommandPanel false", "click CommandPanel OnLaunchButtonPressed", "click CommandPanel OnLeftButtonPressed");
+            play.Run("send SetButtonStateCommandPanel false", "click LaunchButton", "click LeftButton");
 
             Assert.False(play.Host.Find("LaunchButton", false).activeSelf);
             Assert.False(play.Host.Find("LeftButton", false).activeSelf);
@@ -82,6 +83,16 @@ namespace Game.Tests
             var angleField = play.Host.Find("AngleField", true).GetComponent<InputField>();
             var lengthField = play.Host.Find("LengthField", true).GetComponent<InputField>();
             var energy = (RectTransform)play.Host.Find("LaunchEnergyBar", true).transform;
+            var cursor = play.Host.Find("Cursor", true).transform;
+            Assert.Equal("90", angleField.text);
+            Assert.Equal("40", lengthField.text);
+
+            play.Run("drag ArrowDot 0 0");
+            Assert.Equal(40, dots.Length, 3);
+            var finger = cursor.position;
+            play.Run("drag ArrowDot 108 54");
+            Assert.Equal(finger.x + 10, cursor.position.x, 3);
+            Assert.Equal(finger.y + 5, cursor.position.y, 3);
 
             play.Run("drag Arrow 108 0");
             Assert.Equal(10, arrow.EndPoint.x, 1);
@@ -129,7 +140,7 @@ namespace Game.Tests
             var enemy = play.Host.Find("Enemy", true);
             var bar = (RectTransform)play.Host.Find("ProgressBar", true).transform;
 
-            play.Run("click CommandPanel OnLaunchButtonPressed", "hit Enemy ElectronCharge");
+            play.Run("click LaunchButton", "hit Enemy ElectronCharge");
             Assert.Equal(new[] { "collision Enemy ElectronCharge" }, heard.Events);
 
             play.Run("send EnemyKillEvent to Enemy", "wait 0.5");

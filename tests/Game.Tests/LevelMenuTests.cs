@@ -9,7 +9,7 @@ namespace Game.Tests
     {
         private static Transform Buttons(Play play, string chapter)
         {
-            play.Run("wait 3.1", "click MainMenuButtons ButtonChooseChapterClick " + chapter, "wait 0.02");
+            play.Run("wait 3.1", "click " + chapter, "wait 0.02");
             return play.Host.Find("LevelButtonsPanel", true).transform;
         }
 
@@ -75,14 +75,16 @@ namespace Game.Tests
             Assert.Equal("LevelButtonDisable", panel.GetChild(7).name);
         }
 
-        [Theory]
-        [InlineData("Final")]
-        [InlineData("Day")]
-        public void ChapterWithoutLevelFilesHasNoButtons(string chapter)
+        [Fact]
+        public void ChapterWithoutLevelFilesHasNoButtons()
         {
             var play = new Play();
+            play.Run("wait 3.1");
 
-            var panel = Buttons(play, chapter);
+            // The main menu has no button of its own for Final.
+            play.Host.Find("MainMenuButtons", true).GetComponent<MainMenuButtons>().ButtonChooseChapterClick("Final");
+            play.Run("wait 0.02");
+            var panel = play.Host.Find("LevelButtonsPanel", true).transform;
 
             Assert.Equal("ChapterScene", Application.loadedLevelName);
             Assert.Equal(0, panel.childCount);

@@ -27,13 +27,16 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void ChoosingChapterOpensItsLevelMenu()
+        public void ChoosingChapterOpensItsLevelMenuUnlessItsButtonIsLocked()
         {
             var play = new Play();
-            play.Run("wait 3.1", "click MainMenuButtons ButtonChooseChapterClick Classic");
+            Assert.Contains("Classic: the button is disabled", play.Run("wait 3.1", "click Classic"));
+            Assert.Equal("MainMenuScene", Application.loadedLevelName);
+
+            play.Run("click Basic");
 
             Assert.Equal("ChapterScene", Application.loadedLevelName);
-            Assert.Equal(ChapterId.Classic, play.Shared.Chapter);
+            Assert.Equal(ChapterId.Basic, play.Shared.Chapter);
             Assert.Equal(20, play.Host.Find("LevelButtonsPanel", true).transform.childCount);
         }
 
@@ -41,12 +44,14 @@ namespace Game.Tests
         public void UnknownChapterNameChangesNothing()
         {
             var play = new Play();
-            play.Run("wait 3.1", "click MainMenuButtons ButtonChooseChapterClick Classic", "click BackButton Button1Click");
+            play.Run("wait 3.1", "click Basic", "click BackButton Button1Click");
+            var menu = play.Host.Find("MainMenuButtons", true).GetComponent<MainMenuButtons>();
 
-            play.Run("click MainMenuButtons ButtonChooseChapterClick Moon", "wait 0.1");
+            Assert.Throws<System.ArgumentException>(() => menu.ButtonChooseChapterClick("Moon"));
+            play.Run("wait 0.1");
 
             Assert.Equal("MainMenuScene", Application.loadedLevelName);
-            Assert.Equal(ChapterId.Classic, play.Shared.Chapter);
+            Assert.Equal(ChapterId.Basic, play.Shared.Chapter);
         }
 
         [Fact]
@@ -98,7 +103,7 @@ namespace Game.Tests
             var play = new Play();
             PlayerPrefs.SetInt("SoundOn", soundOn);
 
-            play.Run("wait 3.1", "click MainMenuButtons ButtonChooseChapterClick Basic");
+            play.Run("wait 3.1", "click Basic");
 
             var source = Engine.Roots.Where(r => r.name == "SoundManager").Select(r => r.GetComponent<AudioSource>()).FirstOrDefault();
             Assert.Equal(clicks, source != null && source.isPlaying && source.clip != null);

@@ -45,7 +45,8 @@ namespace Game.Tests
         }
 
         /// <summary>
-        /// Opens level NUMBER of CHAPTER from the main menu, first completing the level before it.
+        /// Opens level NUMBER of CHAPTER from the main menu, first completing the level before it
+        /// and the ten levels of the chapter before that unlock CHAPTER's button.
         /// </summary>
         public string Open(string chapter, int number)
         {
@@ -53,8 +54,13 @@ namespace Game.Tests
             {
                 PlayerPrefs.SetInt("Complete_" + chapter + "_" + (number - 2), 1);
             }
+            var id = (ChapterId)System.Enum.Parse(typeof(ChapterId), chapter);
+            for (var i = 0; id > ChapterId.Basic && i < 10; i++)
+            {
+                PlayerPrefs.SetInt("Complete_" + (id - 1) + "_" + i, 1);
+            }
             return Run(Application.loadedLevelName == "SplashScene" ? "wait 3.1" : "",
-                "click MainMenuButtons ButtonChooseChapterClick " + chapter, "click LevelButtonsPanel/" + number + " Button1Click");
+                "click " + chapter, "click LevelButtonsPanel/" + number + " Button1Click");
         }
 
         public SceneSharingInfo Shared
