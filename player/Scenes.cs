@@ -15,7 +15,7 @@ namespace Player
     /// </summary>
     public static class Scenes
     {
-        public static readonly string[] Chapters = { "Basic", "Classic", "Advance", "Royal" };
+        private static readonly string[] Chapters = { "Basic", "Classic", "Advance", "Royal" };
 
         public static void Register()
         {
@@ -267,7 +267,7 @@ namespace Player
                 if (type == GameObjectTypes.EnemySphere)
                 {
                     var sphere = Obj("SphereCollider", enemy);
-                    Add<CircleCollider2D>(sphere).isTrigger = true;
+                    Add<CircleCollider2D>(sphere);
                     Add<EnemySphereCollider>(sphere);
                 }
                 prefabs[type] = enemy;
@@ -287,13 +287,7 @@ namespace Player
 
             foreach (var type in new[] { GameObjectTypes.Wall, GameObjectTypes.WallBox })
             {
-                var wall = Element(type, typeof(SaveLoadRectWrapper), "Box");
-                Add<CollisionController>(wall);
-                var destroy = Add<WallDestroy>(wall);
-                destroy.MirrorBody = Drawn("Body", wall);
-                destroy.MirrorShadow = Drawn("Shadow", wall);
-                destroy.ParticleSystem = Obj("Particle System", wall);
-                Add<ParticleSystem>(destroy.ParticleSystem);
+                var wall = Breakable(Element(type, typeof(SaveLoadRectWrapper), "Box"), typeof(WallDestroy));
                 if (type == GameObjectTypes.Wall)
                 {
                     Add<RotateController>(wall);
@@ -316,7 +310,7 @@ namespace Player
 
             foreach (var type in new[] { GameObjectTypes.Mirror, GameObjectTypes.PinkMirror })
             {
-                var mirror = Mirror(Element(type, typeof(SaveLoadRectWrapper), "Polygon"));
+                var mirror = Breakable(Element(type, typeof(SaveLoadRectWrapper), "Polygon"), typeof(MirrorDestroy));
                 if (type == GameObjectTypes.Mirror)
                 {
                     Add<RotateController>(mirror);
@@ -332,7 +326,7 @@ namespace Player
             }
 
             var container = Element(GameObjectTypes.MirrorContainer, typeof(SaveLoadMirrorContainerWrapper), null);
-            var piece = Mirror(Drawn("MirrorPiece", null));
+            var piece = Breakable(Drawn("MirrorPiece", null), typeof(MirrorDestroy));
             Add<BoxCollider2D>(piece);
             Add<EnemySmallMovingScript>(piece);
             Add<MirrorContainer>(container).MirrorPrefab = Prefab(piece);
@@ -418,15 +412,20 @@ namespace Player
             return go;
         }
 
-        private static GameObject Mirror(GameObject mirror)
+        /// <summary>
+        /// A wall or mirror that breaks: collisions, and the break script (WallDestroy or
+        /// MirrorDestroy) with its body, shadow and particle system.
+        /// </summary>
+        private static GameObject Breakable(GameObject go, System.Type breaker)
         {
-            Add<CollisionController>(mirror);
-            var destroy = Add<MirrorDestroy>(mirror);
-            destroy.MirrorBody = Drawn("Body", mirror);
-            destroy.MirrorShadow = Drawn("Shadow", mirror);
-            destroy.ParticleSystem = Obj("Particle System", mirror);
-            Add<ParticleSystem>(destroy.ParticleSystem);
-            return mirror;
+            Add<CollisionController>(go);
+            var destroy = go.AddComponent(breaker);
+            breaker.GetField("MirrorBody").SetValue(destroy, Drawn("Body", go));
+            breaker.GetField("MirrorShadow").SetValue(destroy, Drawn("Shadow", go));
+            var particles = Obj("Particle System", go);
+            Add<ParticleSystem>(particles);
+            breaker.GetField("ParticleSystem").SetValue(destroy, particles);
+            return go;
         }
     }
 }

@@ -57,12 +57,7 @@ namespace UnityEngine
     {
         public Texture2D(int width, int height)
         {
-            this.width = width;
-            this.height = height;
         }
-
-        public int width { get; private set; }
-        public int height { get; private set; }
     }
 
     public sealed class Sprite : Object
@@ -120,7 +115,6 @@ namespace UnityEngine
 
     public class Collider2D : Behaviour
     {
-        public bool isTrigger;
     }
 
     public sealed class CircleCollider2D : Collider2D
@@ -159,8 +153,6 @@ namespace UnityEngine
         public bool isPlaying { get; private set; }
 
         public void Play() { isPlaying = clip != null; }
-
-        public void Stop() { isPlaying = false; }
     }
 
     public class TextAsset : Object

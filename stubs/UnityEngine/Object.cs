@@ -89,16 +89,6 @@ namespace UnityEngine
                 }
                 return copy;
             }
-            var list = value as IList;
-            if (list != null && value.GetType().IsGenericType && typeof(Object).IsAssignableFrom(value.GetType().GetGenericArguments()[0]))
-            {
-                var copy = (IList)Activator.CreateInstance(value.GetType());
-                foreach (var item in list)
-                {
-                    copy.Add(Remap(item, map));
-                }
-                return copy;
-            }
             return value;
         }
     }
@@ -108,8 +98,6 @@ namespace UnityEngine
         internal readonly List<Component> components = new List<Component>();
         internal bool prefab;
         private bool active = true;
-
-        public GameObject() : this("New Game Object") { }
 
         public GameObject(string name)
         {
@@ -212,8 +200,6 @@ namespace UnityEngine
         }
 
         public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
-
-        public T[] GetComponents<T>() { return gameObject.GetComponents<T>(); }
     }
 
     public class Behaviour : Component

@@ -72,7 +72,6 @@ namespace UnityEngine
 
     public enum KeyCode
     {
-        None = 0,
         Escape = 27
     }
 
@@ -112,18 +111,18 @@ namespace UnityEngine
 
         public static bool HasKey(string key) { return store.Ints.ContainsKey(key) || store.Strings.ContainsKey(key); }
 
-        public static int GetInt(string key, int defaultValue = 0)
+        public static int GetInt(string key)
         {
             int value;
-            return store.Ints.TryGetValue(key, out value) ? value : defaultValue;
+            return store.Ints.TryGetValue(key, out value) ? value : 0;
         }
 
         public static void SetInt(string key, int value) { store.Ints[key] = value; }
 
-        public static string GetString(string key, string defaultValue = "")
+        public static string GetString(string key)
         {
             string value;
-            return store.Strings.TryGetValue(key, out value) ? value : defaultValue;
+            return store.Strings.TryGetValue(key, out value) ? value : "";
         }
 
         public static void SetString(string key, string value) { store.Strings[key] = value; }

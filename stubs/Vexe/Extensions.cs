@@ -7,22 +7,14 @@ namespace Vexe.Runtime.Extensions
 {
     public static class GameObjectExtensions
     {
-        /// <summary>The first child of that name (with recursive, at any depth, depth first), or null.</summary>
-        public static GameObject GetChild(this GameObject inside, string name, bool recursive = false)
+        /// <summary>The first direct child of that name, or null.</summary>
+        public static GameObject GetChild(this GameObject inside, string name)
         {
             foreach (var child in inside.GetChildren())
             {
                 if (child.name == name)
                 {
                     return child;
-                }
-                if (recursive)
-                {
-                    var found = child.GetChild(name, true);
-                    if (found != null)
-                    {
-                        return found;
-                    }
                 }
             }
             return null;

@@ -21,7 +21,7 @@ namespace Zenject
     {
     }
 
-    /// <summary>Every bound IOnInjection is told about each object the container injects.</summary>
+    /// <summary>A hook for each object the container injects; the stand-in calls none, as nothing binds one.</summary>
     public interface IOnInjection
     {
         void OnInjection(object injectable);

@@ -1,6 +1,5 @@
 // Stand-in for Zenject 2's DiContainer and its binder, written from this game's calls.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
@@ -23,7 +22,6 @@ namespace Zenject
         private readonly DiContainer parent;
         private readonly Dictionary<Type, List<Type>> bindings = new Dictionary<Type, List<Type>>();
         private readonly Dictionary<Type, object> singletons = new Dictionary<Type, object>();
-        private readonly HashSet<Type> constructing = new HashSet<Type>();
         private GameObjectInstantiator instantiator;
 
         public DiContainer()
@@ -60,7 +58,7 @@ namespace Zenject
             return (T)Resolve(typeof(T));
         }
 
-        /// <summary>The last binding of the type in this container, else the parent's; List&lt;T&gt; gives every binding of T.</summary>
+        /// <summary>The last binding of the type in this container, else the parent's.</summary>
         public object Resolve(Type type)
         {
             object result;
@@ -86,39 +84,12 @@ namespace Zenject
             {
                 result = Single(concretes[concretes.Count - 1]);
             }
-            else if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))
-            {
-                result = ResolveAll(type.GetGenericArguments()[0]);
-            }
             else
             {
                 result = null;
                 return parent != null && parent.TryResolve(type, out result);
             }
             return true;
-        }
-
-        /// <summary>A List of the element type with the instances of all its bindings, here and in the parents.</summary>
-        private IList ResolveAll(Type element)
-        {
-            var all = (IList)Activator.CreateInstance(typeof(List<>).MakeGenericType(element));
-            for (var container = this; container != null; container = container.parent)
-            {
-                List<Type> concretes;
-                if (!container.bindings.TryGetValue(element, out concretes))
-                {
-                    continue;
-                }
-                foreach (var concrete in concretes)
-                {
-                    var instance = container.Single(concrete);
-                    if (!all.Contains(instance))
-                    {
-                        all.Add(instance);
-                    }
-                }
-            }
-            return all;
         }
 
         /// <summary>This container's one instance of the concrete type, made and injected on first use.</summary>
@@ -129,19 +100,7 @@ namespace Zenject
             {
                 return instance;
             }
-            if (!constructing.Add(concrete))
-            {
-                throw new InvalidOperationException("Zenject stand-in: the constructor of " + concrete.FullName + " needs itself.");
-            }
-            var extras = new List<object>();
-            try
-            {
-                instance = Construct(concrete, extras);
-            }
-            finally
-            {
-                constructing.Remove(concrete);
-            }
+            instance = Construct(concrete, new List<object>());
             // Stored before injection, so fields that refer back to it find it.
             singletons[concrete] = instance;
             Inject(instance);
@@ -154,7 +113,7 @@ namespace Zenject
         /// </summary>
         public object Instantiate(Type concreteType, params object[] extraArgs)
         {
-            var extras = new List<object>(extraArgs ?? new object[0]);
+            var extras = new List<object>(extraArgs);
             var instance = Construct(concreteType, extras);
             Inject(instance, extras.ToArray());
             return instance;
@@ -192,16 +151,12 @@ namespace Zenject
 
         /// <summary>
         /// Fills the object's [Inject] fields (from fitting extra arguments first, else the container); then, the
-        /// first time the object is injected, calls its [FirstInject] methods; then its [PostInject] methods;
-        /// then every bound IOnInjection gets OnInjection(obj). Base classes come before derived ones.
+        /// first time the object is injected, calls its [FirstInject] methods; then its [PostInject] methods.
+        /// Base classes come before derived ones.
         /// </summary>
         public void Inject(object injectable, params object[] extraArgs)
         {
-            if (injectable == null)
-            {
-                throw new ArgumentNullException("injectable");
-            }
-            var extras = new List<object>(extraArgs ?? new object[0]);
+            var extras = new List<object>(extraArgs);
             var types = new List<Type>();
             for (var type = injectable.GetType(); type != null && type != typeof(object); type = type.BaseType)
             {
@@ -223,14 +178,6 @@ namespace Zenject
                 CallMarked<FirstInjectAttribute>(injectable, types);
             }
             CallMarked<PostInjectAttribute>(injectable, types);
-
-            foreach (IOnInjection handler in ResolveAll(typeof(IOnInjection)))
-            {
-                if (!ReferenceEquals(handler, injectable))
-                {
-                    handler.OnInjection(injectable);
-                }
-            }
         }
 
         private static void CallMarked<TAttribute>(object injectable, List<Type> types) where TAttribute : Attribute
@@ -275,10 +222,6 @@ namespace Zenject
         /// <summary>The given instance becomes the container's one TConcrete, for this and every other binding to TConcrete.</summary>
         public void ToSingle<TConcrete>(TConcrete instance) where TConcrete : TContract
         {
-            if (instance == null)
-            {
-                throw new ArgumentNullException("instance");
-            }
             container.AddBinding(typeof(TContract), typeof(TConcrete), instance);
         }
     }

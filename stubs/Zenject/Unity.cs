@@ -21,14 +21,13 @@ namespace Zenject
             this.container = container;
         }
 
-        /// <summary>Clones the template, then injects every MonoBehaviour of the clone, inactive ones too.
-        /// The args fill [Inject] fields of a fitting type before the container does.</summary>
-        public GameObject Instantiate(GameObject template, params object[] args)
+        /// <summary>Clones the template, then injects every MonoBehaviour of the clone, inactive ones too.</summary>
+        public GameObject Instantiate(GameObject template)
         {
             var clone = Object.Instantiate(template);
             foreach (var behaviour in clone.GetComponentsInChildren<MonoBehaviour>(true))
             {
-                container.Inject(behaviour, args);
+                container.Inject(behaviour);
             }
             return clone;
         }

@@ -82,6 +82,16 @@ namespace Game.Tests
             Assert.False(charge.transform.Find("Particle System").GetComponent<ParticleSystem>().enableEmission);
             Assert.True(Playing(charge, "Particle System Collider Spark"));
             Assert.True(Playing(charge, "Particle System Collider Dust"));
+
+            play = new Play();
+            play.Open("Classic", 11);
+            play.Run("wait 3.1");
+            var neutron = play.Host.Find("Neutron", true);
+            var scale = neutron.transform.localScale.x;
+            play.Run("send LowSpeedCharge Neutron", "wait 0.1");
+            Assert.True(neutron.transform.localScale.x < scale);
+            play.Run("send DestroyCharge Neutron");
+            Assert.False(neutron.GetComponent<SpriteRenderer>().enabled);
         }
 
         private static string Pose(GameObject go)

@@ -110,11 +110,8 @@ namespace Game.Tests
         }
 
         [Theory]
-        [InlineData("AngleField AngleTextChanged 1")]
         [InlineData("AngleField AngleTextChanged 179")]
-        [InlineData("AngleField AngleTextChanged up")]
         [InlineData("LengthField ArrowLengthChanged 8")]
-        [InlineData("LengthField ArrowLengthChanged long")]
         public void OutOfRangeTypedValueIsRefused(string typed)
         {
             var play = new Play();

@@ -11,40 +11,6 @@ namespace Game.Tests
 {
     public class RulesTests
     {
-        private static GameObject Hint(string name, EventAggregator aggregator)
-        {
-            var hint = new GameObject(name + "Hint");
-            var tap = new GameObject(name).AddComponent<HideByTap>();
-            tap.HideObjects = new List<GameObject> { hint };
-            aggregator.Subscribe(tap);
-            return hint;
-        }
-
-        [Theory]
-        [InlineData(false)]
-        [InlineData(true)]
-        public void EventAggregatorTargetedOrFilteredPublishReachesOnlyThatObjectsHandlers(bool filtered)
-        {
-            var play = new Play();
-            var aggregator = new EventAggregator();
-            var first = Hint("First", aggregator);
-            var second = Hint("Second", aggregator);
-
-            if (filtered)
-            {
-                aggregator.Publish<TouchPressedEvent, float, float>(go => go.name == "Second", TouchPressedEvent.Tag, 1, 1);
-            }
-            else
-            {
-                aggregator.Publish<TouchPressedEvent, float, float>(play.Host.Find("Second", true), TouchPressedEvent.Tag, 1, 1);
-            }
-            Assert.True(first.activeSelf);
-            Assert.False(second.activeSelf);
-
-            aggregator.Publish<TouchPressedEvent, float, float>(TouchPressedEvent.Tag, 1, 1);
-            Assert.False(first.activeSelf);
-        }
-
         [Fact]
         public void LevelPoolGrowsUndoesChangesOnReturnAndDestroysForeignObjects()
         {

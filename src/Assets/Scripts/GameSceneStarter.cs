@@ -38,7 +38,7 @@ namespace Assets.Scripts
             GameLevel level = new LoadJsonData().Init(path);
             if (level == null)
             {
-                throw new Exception("Level file not found: " + path);
+                throw new Exception(string.Format("Level file not found: {0}", path));
             }
 
             GameObject levelRoot = gameObjectCache.GetSingleGameObjectChecked(GameObjectTypes.Level);
@@ -48,15 +48,11 @@ namespace Assets.Scripts
             aggregator.Publish(InitializeCommandPanel.Tag, level.IsDemo, level.ChargeCounts);
 
             Vector3 startPoint = gameObjectCache.GetSingleGameObjectChecked(GameObjectTypes.ChargePivotPoint).transform.position;
-            var arrows = gameObjectCache.GetManyGameObjects(GameObjectTypes.Arrow);
-            if (arrows != null)
+            foreach (GameObject arrow in gameObjectCache.GetManyGameObjectsChecked(GameObjectTypes.Arrow))
             {
-                foreach (GameObject arrow in arrows)
-                {
-                    var arrowController = arrow.GetInterfaceChecked<IArrowController>();
-                    arrowController.StartPoint = startPoint;
-                    arrowController.AllowDrag = true;
-                }
+                var arrowController = arrow.GetInterfaceChecked<IArrowController>();
+                arrowController.StartPoint = startPoint;
+                arrowController.AllowDrag = true;
             }
         }
 

@@ -1,6 +1,8 @@
 namespace Assets.Scripts.Managers
 {
-    // Bound as a single instance in GlobalInstaller; nothing in the scripts calls a member of it.
+    /// <summary>
+    /// Bound as a single instance in GlobalInstaller; nothing in the scripts calls a member of it.
+    /// </summary>
     public class ResourceDownloadManagerUnity
     {
     }

@@ -5,18 +5,16 @@ namespace Assets.Scripts.Managers
     /// </summary>
     public class SceneSharingInfo
     {
-        /// <summary>
-        /// Nothing in the scripts starts testing-level mode, so this stays false.
-        /// </summary>
-        private bool testingLevelMode;
-
         public ChapterId Chapter { get; set; }
 
         public Level CurrentLevel { get; set; }
 
+        /// <summary>
+        /// Nothing in the scripts starts testing-level mode.
+        /// </summary>
         public bool IsTestingLevelMode()
         {
-            return testingLevelMode;
+            return false;
         }
     }
 }

@@ -53,24 +53,10 @@ namespace Assets.Scripts.Share
         }
 
         /// <summary>
-        /// Destroyed instances compare equal to null; they are forgotten.
-        /// </summary>
-        private void DropDestroyedObjects()
-        {
-            freeObjects.RemoveAll(o => o == null);
-            usedObjects.RemoveAll(o => o == null);
-            foreach (var destroyed in undoActions.Keys.Where(o => o == null).ToList())
-            {
-                undoActions.Remove(destroyed);
-            }
-        }
-
-        /// <summary>
         /// The instance is still inactive; the caller activates it.
         /// </summary>
         public GameObject GetObjectFromPool()
         {
-            DropDestroyedObjects();
             GameObject gameObject;
             if (freeObjects.Count > 0)
             {
@@ -97,7 +83,6 @@ namespace Assets.Scripts.Share
         /// </summary>
         public void ReturnObjectToPool(GameObject gameObject)
         {
-            DropDestroyedObjects();
             if (usedObjects.Remove(gameObject))
             {
                 List<Action> actions;
@@ -146,7 +131,6 @@ namespace Assets.Scripts.Share
 
         public void ReturnAllObjectsToPool()
         {
-            DropDestroyedObjects();
             foreach (var gameObject in usedObjects.ToList())
             {
                 ReturnObjectToPool(gameObject);
