@@ -85,7 +85,7 @@ namespace Player
             Engine.Frame();
             foreach (var error in Engine.Errors)
             {
-                output.WriteLine("error: " + error.Message + (error.InnerException == null ? "" : " (" + error.InnerException.Message + ")"));
+                WriteError(error);
             }
             Engine.Errors.Clear();
             if (loaded)
@@ -119,8 +119,13 @@ namespace Player
             }
             catch (Exception e)
             {
-                output.WriteLine("error: " + e.Message + (e.InnerException == null ? "" : " (" + e.InnerException.Message + ")"));
+                WriteError(e);
             }
+        }
+
+        private void WriteError(Exception e)
+        {
+            output.WriteLine("error: " + e.Message + (e.InnerException == null ? "" : " (" + e.InnerException.Message + ")"));
         }
 
         private bool Run(string[] w, string line)

@@ -97,11 +97,11 @@ namespace Player
             var menu = Add<MainMenuButtons>(Obj("MainMenuButtons", canvas, ui: true));
             for (var i = 0; i < Chapters.Length; i++)
             {
-                var button = Obj(Chapters[i], canvas, 0, 300 - 150 * i, true);
-                Add<Image>(button).sprite = Blank();
                 var chapter = Chapters[i];
+                var button = Obj(chapter, canvas, 0, 300 - 150 * i, true);
+                Add<Image>(button).sprite = Blank();
                 Add<Button>(button).onClick.AddListener(() => menu.ButtonChooseChapterClick(chapter));
-                Label("Text", button, Chapters[i]);
+                Label("Text", button, chapter);
                 var progress = Obj("Progress", button, ui: true);
                 Add<Image>(progress);
                 var bar = Add<ChapterButtonProgress>(progress);
