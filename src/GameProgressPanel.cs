@@ -43,8 +43,8 @@ public class GameProgressPanel : MonoEventBehavior, IEvent, IEvent<TurbineOnEven
         int countAll = allObjecs.Count();
         int countKilled = allObjecs.Count(e => e.GetComponent<Assets.Scripts.Controllers.EnemyCollisionController2>().Killed);
         // The float size is multiplied first so the division stays in float. 3 killed out of 10
-        // gives 30% of the width.
-        aimProgress = _maxProgressSize * countKilled / countAll;
+        // gives 30% of the width; with no enemy left to count, the bar is full.
+        aimProgress = countAll == 0 ? _maxProgressSize : _maxProgressSize * countKilled / countAll;
 
         // WinEvent is published here and again when the bar reaches its end, so it can arrive
         // twice.

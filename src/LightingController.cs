@@ -22,12 +22,12 @@ public class LightingController : MonoBehaviour
         if(blinkTimer > TIMER_BLINK)
         {
             
-            var ind = (int) (Random.value * sprCount);
+            var ind = (int) (Random.value * sprCount) % sprCount;
 
             // Redraw until the index differs, so one sprite never shows twice running; this loops
             // forever with fewer than two sprites.
             while (ind == prevSpriteInd)
-                ind = (int)(Random.value * sprCount);
+                ind = (int)(Random.value * sprCount) % sprCount;
 
             prevSpriteInd = ind;
 

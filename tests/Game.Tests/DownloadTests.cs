@@ -27,7 +27,7 @@ namespace Game.Tests
 
                 Assert.Equal("level data", File.ReadAllText(target));
                 Assert.Equal(target, PlayerPrefs.GetString("FILE_CACHE_" + uri));
-                Assert.Equal(new[] { "all downloaded" }, heard.Events);
+                Assert.Equal(new[] { "downloaded ok", "all downloaded" }, heard.Events);
             }
             finally
             {

@@ -1,4 +1,5 @@
 using System.Linq;
+using Assets.Scripts.Controllers;
 using UnityEngine;
 using Xunit;
 
@@ -124,6 +125,20 @@ namespace Game.Tests
             play.Run("wait 0.5");
 
             Assert.Equal(moves, before != Pose(element));
+        }
+
+        [Fact]
+        public void CirclingEnemyStaysWithinItsShift()
+        {
+            var play = new Play();
+            play.Open("Advance", 11);
+            var ring = play.Host.Find("EnemyRing", true);
+            ring.GetComponent<EnemyUpMovingAndDestroy>().cyclicMove = true;
+            var start = ring.transform.position;
+
+            play.Run("wait 0.5");
+
+            Assert.InRange(Vector3.Distance(start, ring.transform.position), 0.1f, 1.5f);
         }
 
         [Fact]

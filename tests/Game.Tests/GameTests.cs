@@ -1,6 +1,10 @@
 using System.Linq;
 using Assets.Scripts.Controllers;
 using Assets.Scripts.Controllers.Interfaces;
+using Assets.Scripts.Events;
+using Assets.Scripts.Level;
+using Assets.Scripts.SelfEventSystem;
+using Assets.Scripts.Share;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -54,6 +58,21 @@ namespace Game.Tests
             play.Run("click LaunchButton");
             Assert.Empty(heard.Events);
             play.Run("click LaunchButton");
+
+            Assert.Equal(new[] { "no charges" }, heard.Events);
+        }
+
+        [Fact]
+        public void ChargesDestroyedAndGivenAgainAreOnTheBoardOnce()
+        {
+            var play = new Play();
+            play.Open("Basic", 1);
+            play.Run("send DestroyAllChargesCommandPanel");
+            play.Host.Container.Resolve<IEventAggregator>().Publish(AddNewChargesOnBoard.Tag,
+                new[] { new ChargeCount { ChargeType = GameObjectTypes.ElectronCharge, Count = 2 } });
+            var heard = play.Listen();
+
+            play.Run("click LaunchButton", "click LaunchButton");
 
             Assert.Equal(new[] { "no charges" }, heard.Events);
         }
@@ -155,6 +174,20 @@ namespace Game.Tests
             play.Run("click NextButton OnClick");
             Assert.Equal("GameScene", Application.loadedLevelName);
             Assert.Equal(1, play.Shared.CurrentLevel.Index);
+        }
+
+        [Fact]
+        public void ChargeEnteringAnEnemySphereIsReportedAndSwitchesTheSphereOff()
+        {
+            var play = new Play();
+            play.Open("Basic", 7);
+            play.Run("wait 4");
+            var heard = play.Listen();
+
+            play.Run("click LaunchButton", "hit SphereCollider ElectronCharge");
+
+            Assert.Equal(new[] { "collision SphereCollider ElectronCharge" }, heard.Events);
+            Assert.False(play.Host.Find("SphereCollider", false).activeSelf);
         }
 
         [Fact]

@@ -1,8 +1,11 @@
 using System;
+using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using Assets.Scripts.Controllers;
 using Assets.Scripts.Level;
+using UnityEngine;
 using Xunit;
 
 namespace Game.Tests
@@ -73,6 +76,44 @@ namespace Game.Tests
             var root = play.Host.Find("Level", true);
             root.GetComponent<LevelSaveLoadController>().LoadLevel(saved, root.GetComponent<GameObjectPool>().GetObjectFromPool);
             AssertHolds(saved, Read(play.Host.Save()));
+        }
+
+        [Fact]
+        public void DecimalTextReadsTheSameWhereTheDecimalSeparatorIsAComma()
+        {
+            var culture = CultureInfo.CurrentCulture;
+            var comma = (CultureInfo)CultureInfo.InvariantCulture.Clone();
+            comma.NumberFormat.NumberDecimalSeparator = ",";
+            comma.NumberFormat.NumberGroupSeparator = ".";
+            CultureInfo.CurrentCulture = comma;
+            try
+            {
+                var level = Read("{\"win\": \"1\", \"isDemo\": true, \"elements\": [], "
+                    + "\"demoCommands\": [{\"command\": \"MoveHand\", \"x\": 2.5, \"y\": \"1.5\", \"delay\": 0.5}]}");
+
+                Assert.Equal(2.5f, level.DemoCommands[0].X);
+                Assert.Equal(1.5f, level.DemoCommands[0].Y);
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
+        }
+
+        [Fact]
+        public void LevelWithoutChargesLoadsIntoTheSceneAndSaves()
+        {
+            var play = new Play();
+            play.Open("Basic", 1);
+            var level = Read("{\"win\": \"1\", \"elements\": [{\"type\": \"Wall\", \"x\": 5, \"y\": 5, \"scaleX\": 1, \"scaleY\": 1, \"angle\": 0}]}");
+            var root = play.Host.Find("Level", true);
+
+            root.GetComponent<LevelSaveLoadController>().LoadLevel(level, root.GetComponent<GameObjectPool>().GetObjectFromPool);
+            var saved = new Dictionary<string, object>();
+            level.Save(saved, new List<Dictionary<string, object>>());
+
+            Assert.Equal(new Vector3(5, 5, 0), play.Host.Find("Wall", true).transform.position);
+            Assert.Empty((List<Dictionary<string, object>>)saved["chargeCounts"]);
         }
     }
 }

@@ -81,7 +81,8 @@ namespace Game.Tests
     }
 
     public class Heard : IEvent<CollisionEnterEvent, GameObject, GameObject>, IEvent<BombButtonPressedCommandPanel>,
-        IEvent<HasNoChargesCommandPanel>, IEvent<AllFilesDownloadEvent, FileDownloadManager>
+        IEvent<HasNoChargesCommandPanel>, IEvent<AllFilesDownloadEvent, FileDownloadManager>,
+        IEvent<FileDownloadEvent, FileDownloadManager, string, string, bool>
     {
         public readonly List<string> Events = new List<string>();
 
@@ -103,6 +104,11 @@ namespace Game.Tests
         public void Handle(AllFilesDownloadEvent e, FileDownloadManager manager)
         {
             Events.Add("all downloaded");
+        }
+
+        public void Handle(FileDownloadEvent e, FileDownloadManager manager, string uri, string path, bool success)
+        {
+            Events.Add("downloaded " + (success ? "ok" : "failed"));
         }
     }
 }

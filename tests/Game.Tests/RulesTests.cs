@@ -43,5 +43,40 @@ namespace Game.Tests
             Assert.False(walls[2] == null);
             Assert.True(levelWall.activeSelf);
         }
+
+        /// <summary>
+        /// A handler that, while StartGame is delivered, subscribes another for the same event.
+        /// </summary>
+        private class Recruiter : IEvent<StartGame>
+        {
+            public IEventAggregator Aggregator;
+            public int Calls;
+
+            public void Handle(StartGame e)
+            {
+                Calls++;
+                Aggregator.Subscribe(new Recruiter { Aggregator = Aggregator });
+            }
+        }
+
+        [Fact]
+        public void CallbacksAreDeliveredUntilUnsubscribedAndHandlersMaySubscribeDuringDelivery()
+        {
+            var play = new Play();
+            var aggregator = play.Host.Container.Resolve<MonoEventAggregator>();
+            var calls = 0;
+            System.Action<StartGame> callback = e => calls++;
+            aggregator.Subscribe(StartGame.Tag, callback);
+            aggregator.Publish(StartGame.Tag);
+            aggregator.Unsubscribe(StartGame.Tag, callback);
+            aggregator.Publish(StartGame.Tag);
+            Assert.Equal(1, calls);
+
+            var recruiter = new Recruiter { Aggregator = aggregator };
+            aggregator.Subscribe(recruiter);
+            aggregator.Publish(StartGame.Tag);
+            aggregator.Publish(StartGame.Tag);
+            Assert.Equal(2, recruiter.Calls);
+        }
     }
 }

@@ -147,6 +147,7 @@ namespace Assets.Scripts.Controllers
 			{
 				gameObjectPool.ReturnObjectToPool(c);
 			});
+			charges.Clear();
 		}
 
 		private void DoLaunchButtonPressed()

@@ -54,6 +54,7 @@ namespace Assets.Scripts.Controllers
                 rnd2 = UnityEngine.Random.value;
                 var RND1 = (rnd1 > 0.5 ? startY + rnd2 * maxShiftY : startY - rnd2 * maxShiftY);
                 gameObject.transform.position = new Vector3(RND, RND1);
+                startvector = gameObject.transform.position;
                 rnd1 = UnityEngine.Random.value;
                 rightMove = rnd1 > 0.5;
                 rnd1 = UnityEngine.Random.value;

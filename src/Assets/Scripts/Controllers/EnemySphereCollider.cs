@@ -8,7 +8,7 @@ namespace Assets.Scripts.Controllers
 {
     class EnemySphereCollider : MonoEventBehavior
     {
-        public void OnTriggerExit2D(Collider2D other)
+        public void OnTriggerEnter2D(Collider2D other)
         {
 			// The collider is deactivated before the event is published, so handlers already see
 			// it inactive.

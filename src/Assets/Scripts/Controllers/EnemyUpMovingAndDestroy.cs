@@ -61,8 +61,8 @@ namespace Assets.Scripts.Controllers
             if (IsOn)
             {
                 // Both MoveCyclic calls advance the shared phase, so each frame it grows by 2 ×
-                // deltaTime × cyclicRotateSpeed and Y reads the later value. The circle radius is
-                // 100 units, and Y also climbs by phase × Speed.
+                // deltaTime × cyclicRotateSpeed and Y reads the later value. The circle's radii are
+                // maxShiftX and maxShiftY, and Y also climbs by phase × Speed.
                 var newX = (!cyclicMove ? MoveX(gameObject.transform.position.x, maxShiftX, startX, ref rightMove, out firstLimitX) : MoveCyclic(startX, true));
                 var newY = (!cyclicMove ? MoveY(gameObject.transform.position.y, maxShiftY, startY, out firstLimitY) : MoveCyclic(startY, false) + timeAfterStartForCycling*Speed);
 
@@ -116,7 +116,7 @@ namespace Assets.Scripts.Controllers
         private float MoveCyclic(float start, bool isCos)
         {
             timeAfterStartForCycling += Time.deltaTime* cyclicRotateSpeed;
-            return start + 100 * (isCos ? Mathf.Cos(timeAfterStartForCycling) : Mathf.Sin(timeAfterStartForCycling));
+            return start + (isCos ? maxShiftX * Mathf.Cos(timeAfterStartForCycling) : maxShiftY * Mathf.Sin(timeAfterStartForCycling));
         }
 
         private float MoveX(float pos, float maxShift, float start, ref bool MoveDir, out bool firstLimit)

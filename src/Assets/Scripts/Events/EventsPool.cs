@@ -107,11 +107,7 @@ namespace Assets.Scripts.Events
     {
     }
 
-    /// <summary>
-    /// The type argument is MirrorBreakSoundEvent rather than WallBreakSoundEvent, so the base
-    /// Event class is keyed on MirrorBreakSoundEvent.
-    /// </summary>
-    public class WallBreakSoundEvent : Event<MirrorBreakSoundEvent>
+    public class WallBreakSoundEvent : Event<WallBreakSoundEvent>
     {
     }
 

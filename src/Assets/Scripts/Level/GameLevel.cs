@@ -54,7 +54,7 @@ namespace Assets.Scripts.Level
 
         public List<DemoCommand> DemoCommands { get; private set; }
 
-        public ChargeCount[] ChargeCounts;
+        public ChargeCount[] ChargeCounts = new ChargeCount[0];
 
         readonly Dictionary<string, object> levelElements;
 

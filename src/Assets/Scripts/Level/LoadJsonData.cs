@@ -33,8 +33,10 @@ namespace Assets.Scripts.Level
                 {
                     if (File.Exists(filePath))
                     {
-                        var reader = new StreamReader(filePath);
-                        json = reader.ReadToEnd();
+                        using (var reader = new StreamReader(filePath))
+                        {
+                            json = reader.ReadToEnd();
+                        }
                     }
                 }
                 catch (Exception e)

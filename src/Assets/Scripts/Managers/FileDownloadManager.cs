@@ -29,7 +29,7 @@ namespace Assets.Scripts.Managers
         /// Set by the download thread when a round ends and cleared by the main thread after it
         /// raises OnAllFilesDownloaded.
         /// </summary>
-        protected bool _downloadingCicleEnded = false;
+        protected volatile bool _downloadingCicleEnded = false;
 
         public FileDownloadManager()
         {
@@ -125,8 +125,9 @@ namespace Assets.Scripts.Managers
                     SetFileCache(info._uri, info._localpath);
                 }
             }
-            // This can also fire when no results were drained, as long as the round has finished.
-            if (_downloadingCicleEnded)
+            // This can also fire when no results were drained, as long as the round has finished
+            // and none of its results is still queued.
+            if (_downloadingCicleEnded && this.fileDownloadsResults.Count == 0)
             {
                 _downloadingCicleEnded = false;
                 OnAllFilesDownloaded();

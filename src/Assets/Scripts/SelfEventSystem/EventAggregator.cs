@@ -28,7 +28,10 @@ namespace Assets.Scripts.SelfEventSystem
         {
             // Collected subscribers stay listed until the next publish prunes them, so they are
             // excluded here.
-            return handlers.Any(handler => handler.Handles(eventType) && !handler.IsDead);
+            lock(handlers)
+            {
+                return handlers.Any(handler => handler.Handles(eventType) && !handler.IsDead);
+            }
         }
 
         /// <summary>

@@ -72,8 +72,9 @@ namespace Assets.Scripts.SelfEventSystem
                     var method = handlerType.GetMethod("Handle", genericArgumentTypes);
                     var genericArgumentsCount = genericArgumentTypes.Count();
                     Type delegateType = null;
-                    // The generic argument count picks the delegate arity. Only counts 1 to 4 are
-                    // mapped, and any other count throws NotImplementedException during Subscribe.
+                    // The generic argument count picks the delegate arity, 1 to 6 as the IEvent
+                    // interfaces have. Any other count throws NotImplementedException during
+                    // Subscribe.
                     switch (genericArgumentsCount)
                     {
                         case 1:
@@ -87,6 +88,12 @@ namespace Assets.Scripts.SelfEventSystem
                             break;
                         case 4:
                             delegateType = typeof(HandleDelegate<,,,>);
+                            break;
+                        case 5:
+                            delegateType = typeof(HandleDelegate<,,,,>);
+                            break;
+                        case 6:
+                            delegateType = typeof(HandleDelegate<,,,,,>);
                             break;
                         default:
                             throw new NotImplementedException();
@@ -202,25 +209,25 @@ namespace Assets.Scripts.SelfEventSystem
 
         public void Subscribe<TEvent>(TEvent targetEvent, Action<TEvent> action) where TEvent : Event<TEvent>
         {
-            handlerContainer.Add(typeof(TEvent), action);
+            handlerContainer.Add(typeof(TEvent), Delegate.CreateDelegate(typeof(HandleDelegate<TEvent>), action.Target, action.Method));
         }
 
         public void Subscribe<TEvent, TArg1>(TEvent targetEvent, Action<TEvent, TArg1> action)
             where TEvent : Event<TEvent, TArg1>
         {
-            handlerContainer.Add(typeof(TEvent), action);
+            handlerContainer.Add(typeof(TEvent), Delegate.CreateDelegate(typeof(HandleDelegate<TEvent, TArg1>), action.Target, action.Method));
         }
 
         public void Subscribe<TEvent, TArg1, TArg2>(TEvent targetEvent, Action<TEvent, TArg1, TArg2> action)
             where TEvent : Event<TEvent, TArg1, TArg2>
         {
-            handlerContainer.Add(typeof(TEvent), action);
+            handlerContainer.Add(typeof(TEvent), Delegate.CreateDelegate(typeof(HandleDelegate<TEvent, TArg1, TArg2>), action.Target, action.Method));
         }
 
         public void Subscribe<TEvent, TArg1, TArg2, TArg3>(TEvent targetEvent, Action<TEvent, TArg1, TArg2, TArg3> action)
             where TEvent : Event<TEvent, TArg1, TArg2, TArg3>
         {
-            handlerContainer.Add(typeof(TEvent), action);
+            handlerContainer.Add(typeof(TEvent), Delegate.CreateDelegate(typeof(HandleDelegate<TEvent, TArg1, TArg2, TArg3>), action.Target, action.Method));
         }
 
         public void Unsubscribe(object subscriber)
@@ -230,26 +237,26 @@ namespace Assets.Scripts.SelfEventSystem
 
         public void Unsubscribe<TEvent>(TEvent targetEvent, Action<TEvent> action) where TEvent : Event<TEvent>
         {
-            handlerContainer.Remove(typeof(TEvent), action);
+            handlerContainer.Remove(typeof(TEvent), Delegate.CreateDelegate(typeof(HandleDelegate<TEvent>), action.Target, action.Method));
         }
 
         public void Unsubscribe<TEvent, TArg1>(TEvent targetEvent, Action<TEvent, TArg1> action)
             where TEvent : Event<TEvent, TArg1>
         {
-            handlerContainer.Remove(typeof(TEvent), action);
+            handlerContainer.Remove(typeof(TEvent), Delegate.CreateDelegate(typeof(HandleDelegate<TEvent, TArg1>), action.Target, action.Method));
         }
 
         public void Unsubscribe<TEvent, TArg1, TArg2>(TEvent targetEvent, Action<TEvent, TArg1, TArg2> action)
             where TEvent : Event<TEvent, TArg1, TArg2>
         {
-            handlerContainer.Remove(typeof(TEvent), action);
+            handlerContainer.Remove(typeof(TEvent), Delegate.CreateDelegate(typeof(HandleDelegate<TEvent, TArg1, TArg2>), action.Target, action.Method));
         }
 
         public void Unsubscribe<TEvent, TArg1, TArg2, TArg3>(TEvent targetEvent,
             Action<TEvent, TArg1, TArg2, TArg3> action)
             where TEvent : Event<TEvent, TArg1, TArg2, TArg3>
         {
-            handlerContainer.Remove(typeof(TEvent), action);
+            handlerContainer.Remove(typeof(TEvent), Delegate.CreateDelegate(typeof(HandleDelegate<TEvent, TArg1, TArg2, TArg3>), action.Target, action.Method));
         }
 
         public void Publish<TEvent>(Func<GameObject, bool> filterFunc, TEvent targetEvent) where TEvent : Event<TEvent>
@@ -433,10 +440,10 @@ namespace Assets.Scripts.SelfEventSystem
 
         public void Publish<TEvent>(TEvent targetEvent) where TEvent : Event<TEvent>
         {
-            // Enumerates the live set directly, with no MonoBehaviour check. Every delegate for
-            // the type is invoked, and a handler that subscribes or unsubscribes for this same
-            // type during dispatch makes the loop throw.
-            foreach (var instance in handlerContainer.Get((typeof(TEvent))))
+            // Enumerates a snapshot, with no MonoBehaviour check. Every delegate for the type is
+            // invoked, and a handler may subscribe or unsubscribe for this same type during
+            // dispatch.
+            foreach (var instance in handlerContainer.Get((typeof(TEvent))).ToList())
             {
                 // The cast assumes the stored delegate is a HandleDelegate of this exact arity. A
                 // delegate of any other type stored under the key throws InvalidCastException
@@ -448,7 +455,7 @@ namespace Assets.Scripts.SelfEventSystem
 
         public void Publish<TEvent, TArg1>(TEvent targetEvent, TArg1 arg1) where TEvent : Event<TEvent, TArg1>
         {
-            foreach (var instance in handlerContainer.Get((typeof(TEvent))))
+            foreach (var instance in handlerContainer.Get((typeof(TEvent))).ToList())
             {
                 var action = (HandleDelegate<TEvent, TArg1>)instance;
                 action(targetEvent, arg1);
@@ -458,7 +465,7 @@ namespace Assets.Scripts.SelfEventSystem
         public void Publish<TEvent, TArg1, TArg2>(TEvent targetEvent, TArg1 arg1, TArg2 arg2)
             where TEvent : Event<TEvent, TArg1, TArg2>
         {
-            foreach (var instance in handlerContainer.Get((typeof(TEvent))))
+            foreach (var instance in handlerContainer.Get((typeof(TEvent))).ToList())
             {
                 var action = (HandleDelegate<TEvent, TArg1, TArg2>)instance;
                 action(targetEvent, arg1, arg2);
@@ -468,7 +475,7 @@ namespace Assets.Scripts.SelfEventSystem
         public void Publish<TEvent, TArg1, TArg2, TArg3>(TEvent targetEvent, TArg1 arg1, TArg2 arg2, TArg3 arg3)
             where TEvent : Event<TEvent, TArg1, TArg2, TArg3>
         {
-            foreach (var instance in handlerContainer.Get((typeof(TEvent))))
+            foreach (var instance in handlerContainer.Get((typeof(TEvent))).ToList())
             {
                 var action = (HandleDelegate<TEvent, TArg1, TArg2, TArg3>)instance;
                 action(targetEvent, arg1, arg2, arg3);
@@ -478,7 +485,7 @@ namespace Assets.Scripts.SelfEventSystem
         public void Publish<TEvent, TArg1, TArg2, TArg3, TArg4>(TEvent targetEvent, TArg1 arg1, TArg2 arg2, TArg3 arg3,
             TArg4 arg4) where TEvent : Event<TEvent, TArg1, TArg2, TArg3, TArg4>
         {
-            foreach (var instance in handlerContainer.Get((typeof(TEvent))))
+            foreach (var instance in handlerContainer.Get((typeof(TEvent))).ToList())
             {
                 var action = (HandleDelegate<TEvent, TArg1, TArg2, TArg3, TArg4>)instance;
                 action(targetEvent, arg1, arg2, arg3, arg4);
@@ -488,7 +495,7 @@ namespace Assets.Scripts.SelfEventSystem
         public void Publish<TEvent, TArg1, TArg2, TArg3, TArg4, TArg5>(TEvent targetEvent, TArg1 arg1, TArg2 arg2,
             TArg3 arg3, TArg4 arg4, TArg5 arg5) where TEvent : Event<TEvent, TArg1, TArg2, TArg3, TArg4, TArg5>
         {
-            foreach (var instance in handlerContainer.Get((typeof(TEvent))))
+            foreach (var instance in handlerContainer.Get((typeof(TEvent))).ToList())
             {
                 var action = (HandleDelegate<TEvent, TArg1, TArg2, TArg3, TArg4, TArg5>)instance;
                 action(targetEvent, arg1, arg2, arg3, arg4, arg5);

@@ -2,6 +2,7 @@ namespace Assets.Scripts.Level.Extensions
 {
     using System;
     using System.Collections.Generic;
+    using System.Globalization;
 
     public static class JsonExtension
     {
@@ -19,9 +20,9 @@ namespace Assets.Scripts.Level.Extensions
 
                 if (savedProps.TryGetValue(propName, out value))
                 {
-                    // Parsing ToString() lets both numbers and numeric strings load, e.g. 2.5 or
-                    // "2.5".
-                    result = float.Parse(value.ToString());
+                    // Parsing the invariant text lets both numbers and numeric strings load, e.g. 2.5
+                    // or "2.5", whatever the device's culture.
+                    result = float.Parse(Convert.ToString(value, CultureInfo.InvariantCulture), CultureInfo.InvariantCulture);
                 }
                 else
                 {
