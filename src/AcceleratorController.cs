@@ -32,15 +32,15 @@ public class AcceleratorController : MonoBehaviour
         }
         else
         {
-            Color nextColor = spriteRendererPrev.color;
-            Color prevColor = spriteRendererNext.color;
+            Color prevColor = spriteRendererPrev.color;
+            Color nextColor = spriteRendererNext.color;
             // Next fades in and Prev fades out, e.g. at 0.5 s Next alpha is 0.25 and Prev 0.75.
-            prevColor.a = blinkTimer / SPEED_TIMER_BLINK;
-            prevColor.a = Mathf.Clamp(prevColor.a, 0, 1);
-            nextColor.a = 1 - blinkTimer / SPEED_TIMER_BLINK;
+            nextColor.a = blinkTimer / SPEED_TIMER_BLINK;
             nextColor.a = Mathf.Clamp(nextColor.a, 0, 1);
-            spriteRendererPrev.color = nextColor;
-            spriteRendererNext.color = prevColor;
+            prevColor.a = 1 - blinkTimer / SPEED_TIMER_BLINK;
+            prevColor.a = Mathf.Clamp(prevColor.a, 0, 1);
+            spriteRendererPrev.color = prevColor;
+            spriteRendererNext.color = nextColor;
         }
     }
 

@@ -36,8 +36,7 @@ public class ChapterButtonEnabledController : MonoEventBehavior
             // Only direct children named "Text" are greyed.
             foreach (Transform childTransform in gameObject.transform)
             {
-                var go = childTransform.name;
-                if (go == "Text")
+                if (childTransform.name == "Text")
                 {
                     childTransform.gameObject.GetComponent<Text>().color = Color.grey;
                 }

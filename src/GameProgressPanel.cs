@@ -26,8 +26,8 @@ public class GameProgressPanel : MonoEventBehavior, IEvent, IEvent<TurbineOnEven
 
         // The full bar width follows the aspect ratio: at 1920×1080 it is 1024 × 1.78 − 190 ≈
         // 1630.
-        var scsock = 1024 * Screen.width / (Screen.height*1f);
-        _maxProgressSize = scsock - 190;
+        var calcWidthIdealScreen = 1024 * Screen.width / (Screen.height*1f);
+        _maxProgressSize = calcWidthIdealScreen - 190;
     }
 
     public void Handle(TurbineOnEvent tevent)

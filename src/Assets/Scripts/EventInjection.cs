@@ -5,17 +5,17 @@ namespace Assets.Scripts {
     public class EventInjection : IOnInjection
 
     {
-        protected readonly IEventAggregator IEventAggregator;
+        protected readonly IEventAggregator aggregator;
 
-        public EventInjection(IEventAggregator iEventAggregator)
+        public EventInjection(IEventAggregator aggregator)
         {
-            IEventAggregator = iEventAggregator;
+            this.aggregator = aggregator;
          }
 
         public void OnInjection(object injectable)
         {
             // Each object passed in is subscribed to the aggregator, with no filtering by type.
-            IEventAggregator.Subscribe(injectable);
+            aggregator.Subscribe(injectable);
         }
     }
 }

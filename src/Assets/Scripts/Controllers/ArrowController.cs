@@ -154,18 +154,17 @@ namespace Assets.Scripts.Controllers
                 gameObject.SetActive(true);
                 // The sprites point along +y at zero rotation, so subtracting 90 makes them point
                 // along angle.
-                float ang1 = angle - 90f;
-                // Uses angle, not ang1: sin and cos here are the arrow's own direction.
-                float ang1Rad = angle* Mathf.Deg2Rad;
+                float spriteAngle = angle - 90f;
+                float angleRad = angle* Mathf.Deg2Rad;
 
-                float sin = Mathf.Sin(ang1Rad);
-                float cos = Mathf.Cos(ang1Rad);
+                float sin = Mathf.Sin(angleRad);
+                float cos = Mathf.Cos(angleRad);
 
-                TriangleGameObject.transform.eulerAngles = new Vector3(0, 0, ang1);
+                TriangleGameObject.transform.eulerAngles = new Vector3(0, 0, spriteAngle);
                 // The head's centre is pulled back half a head length so its tip lands on
                 // endPoint.
-                Vector2 cursorPosition = new Vector2((float)(endPoint.x - arrowHeight * cos / 2), (float)(endPoint.y - arrowHeight * sin / 2));
-                TriangleGameObject.transform.position = cursorPosition;
+                Vector2 trianglePosition = new Vector2((float)(endPoint.x - arrowHeight * cos / 2), (float)(endPoint.y - arrowHeight * sin / 2));
+                TriangleGameObject.transform.position = trianglePosition;
 
                 //compression coeff for lenght 
                 float rectLength = length - arrowHeight * 0.8f;

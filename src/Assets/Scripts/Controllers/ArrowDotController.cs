@@ -191,22 +191,22 @@ namespace Assets.Scripts.Controllers
             if (length > arrowHeight)
             {
                 gameObject.SetActive(true);
-                var ang1 = angle - 90f;
-                var ang1Rad = angle * Mathf.Deg2Rad;
+                var spriteAngle = angle - 90f;
+                var angleRad = angle * Mathf.Deg2Rad;
 
-                var sin = Mathf.Sin(ang1Rad);
-                var cos = Mathf.Cos(ang1Rad);
+                var sin = Mathf.Sin(angleRad);
+                var cos = Mathf.Cos(angleRad);
 
-                TriangleGameObject.transform.eulerAngles = new Vector3(0, 0, ang1);
-                var cursorPosition = new Vector2((float)(endPoint.x - arrowHeight * cos / 2), (float)(endPoint.y - arrowHeight * sin / 2));
-                TriangleGameObject.transform.position = cursorPosition;
+                TriangleGameObject.transform.eulerAngles = new Vector3(0, 0, spriteAngle);
+                var trianglePosition = new Vector2((float)(endPoint.x - arrowHeight * cos / 2), (float)(endPoint.y - arrowHeight * sin / 2));
+                TriangleGameObject.transform.position = trianglePosition;
 
                 //compression coeff for lenght 
                 var rectLength = length - arrowHeight*0.8f;
                 HideDots();
                 // This is the body's far end, the full rectLength out, not its middle. Dots are
                 // laid from here back toward the start.
-                var rectPosition1 = new Vector2(startPoint.x + (float)(rectLength * cos),startPoint.y + (float)(rectLength * sin));
+                var rectEnd = new Vector2(startPoint.x + (float)(rectLength * cos),startPoint.y + (float)(rectLength * sin));
 
                 var size = minDotSize;
                 var offset = 0f;
@@ -215,7 +215,7 @@ namespace Assets.Scripts.Controllers
                 var gap = rectLength > maxDotsLength ? (rectLength - maxDotsLength)/9f + minDotsInterval : minDotsInterval;
                 for (int i = 0; i < maxDots; i++)
                 {
-                    Vector2 rectPosition = new Vector2(rectPosition1.x - offset * cos, rectPosition1.y - offset * sin);
+                    Vector2 rectPosition = new Vector2(rectEnd.x - offset * cos, rectEnd.y - offset * sin);
                     GameObject dot = dotArray[i];
                     dot.transform.position = rectPosition;
 

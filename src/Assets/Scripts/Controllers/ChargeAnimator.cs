@@ -36,10 +36,10 @@ namespace Assets.Scripts.Controllers
         private Vector3 chargeMaxScaleOnBoard;
 
         /// <summary>
-        /// Scale direction: 1 grows, -1 shrinks. Shaking and DestroyShaking share bUp.
+        /// Scale direction: 1 grows, -1 shrinks. Shaking and DestroyShaking share scaleDirection.
         /// </summary>
-        private int bUp = 1;
-        private int bUpOnBoard = 1;
+        private int scaleDirection = 1;
+        private int scaleDirectionOnBoard = 1;
 
         private float _arrowLength;
         private float _arrowAngle;
@@ -67,19 +67,19 @@ namespace Assets.Scripts.Controllers
             }
         }
 
-        public void Handle(LengthChangedEvent tevent, ArrowSource arg1, float arg2)
+        public void Handle(LengthChangedEvent tevent, ArrowSource source, float length)
         {
-            if (arg1 == ArrowSource.ArrowInfo)
+            if (source == ArrowSource.ArrowInfo)
             {
-                _arrowLength = arg2;
+                _arrowLength = length;
             }
         }
 
-        public void Handle(AngleChangedEvent tevent, ArrowSource arg1, float arg2)
+        public void Handle(AngleChangedEvent tevent, ArrowSource source, float angle)
         {
-            if (arg1 == ArrowSource.ArrowInfo)
+            if (source == ArrowSource.ArrowInfo)
             {
-                _arrowAngle = arg2;
+                _arrowAngle = angle;
             }
         }
 
@@ -115,31 +115,31 @@ namespace Assets.Scripts.Controllers
                 // before turning.
                 if (gameObject.transform.localScale.x >= chargeMaxScale.x)
                 {
-                    bUp = -1;
+                    scaleDirection = -1;
                 }
                 if (gameObject.transform.localScale.x <= chargeMinScale.x)
                 {
-                    bUp = 1;
+                    scaleDirection = 1;
                 }
 
                 // The added vector has z 0, so only x and y pulse, at 0.5 per second times the
                 // speed factor.
-                gameObject.transform.localScale += new Vector3(0.5f, 0.5f) * Time.deltaTime * bUp * shakingSpeedCoeff;
+                gameObject.transform.localScale += new Vector3(0.5f, 0.5f) * Time.deltaTime * scaleDirection * shakingSpeedCoeff;
             }
 
             if (ShakingMode == Mode.ShakingOnBoard)
             {
                 if (gameObject.transform.localScale.x >= chargeMaxScaleOnBoard.x)
                 {
-                    bUpOnBoard = -1;
+                    scaleDirectionOnBoard = -1;
                 }
                 if (gameObject.transform.localScale.x <= chargeMinScaleOnBoard.x)
                 {
-                    bUpOnBoard = 1;
+                    scaleDirectionOnBoard = 1;
                 }
 
                 // The on-board pulse is slower and ignores arrow length.
-                gameObject.transform.localScale += new Vector3(0.1f, 0.1f) * Time.deltaTime * bUpOnBoard;
+                gameObject.transform.localScale += new Vector3(0.1f, 0.1f) * Time.deltaTime * scaleDirectionOnBoard;
             }
 
             if (ShakingMode == Mode.DestroyShaking)
@@ -150,14 +150,14 @@ namespace Assets.Scripts.Controllers
 
                 if (gameObject.transform.localScale.x >= chargeDestroyMaxScale.x)
                 {
-                    bUp = -1;
+                    scaleDirection = -1;
                 }
                 if (gameObject.transform.localScale.x <= chargeDestroyMinScale.x)
                 {
-                    bUp = 1;
+                    scaleDirection = 1;
                 }
 
-                gameObject.transform.localScale += new Vector3(0.5f, 0.5f) * Time.deltaTime * bUp * shakingSpeedCoeff;
+                gameObject.transform.localScale += new Vector3(0.5f, 0.5f) * Time.deltaTime * scaleDirection * shakingSpeedCoeff;
             }
         }
 

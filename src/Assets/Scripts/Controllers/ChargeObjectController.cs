@@ -31,31 +31,31 @@ namespace Assets.Scripts.Controllers
 			{
 				return;
 			}
-			chargeAnimator = base.gameObject.GetComponentChecked<ChargeAnimator>();
-			GameObject child = gameObject.GetChild("Particle System Collider Dust");
-			DustParticleSystem = ((!(child == null)) ? child.GetComponent<ParticleSystem>() : null);
-			GameObject child2 = gameObject.GetChild("Particle System Collider Spark");
-			SparkParticleSystem = ((!(child2 == null)) ? child2.GetComponent<ParticleSystem>() : null);
-			GameObject child3 = gameObject.GetChild("Particle System");
-			ParticleSystem = ((!(child3 == null)) ? child3.GetComponent<ParticleSystem>() : null);
+			chargeAnimator = gameObject.GetComponentChecked<ChargeAnimator>();
+			GameObject dust = gameObject.GetChild("Particle System Collider Dust");
+			DustParticleSystem = dust != null ? dust.GetComponent<ParticleSystem>() : null;
+			GameObject spark = gameObject.GetChild("Particle System Collider Spark");
+			SparkParticleSystem = spark != null ? spark.GetComponent<ParticleSystem>() : null;
+			GameObject particles = gameObject.GetChild("Particle System");
+			ParticleSystem = particles != null ? particles.GetComponent<ParticleSystem>() : null;
 			initialize = true;
 		}
 
 		public void Handle(Events.InitializeOnBoardCharge tevent, GameObject inGameObject)
 		{
-			if (!(inGameObject != gameObject))
+			if (inGameObject == gameObject)
 			{
 				// On the board a charge is visible but inert. Colliders and particles stay off
 				// until LaunchCharge turns them on.
-				gameObject.SetActive2DColliders(state: false);
-				gameObject.SetActiveParticleSystem(state: false);
-				gameObject.SetActive(value: true);
+				gameObject.SetActive2DColliders(false);
+				gameObject.SetActiveParticleSystem(false);
+				gameObject.SetActive(true);
 			}
 		}
 
 		public void Handle(Events.ReturnOnBoardCharge tevent, GameObject inGameObject)
 		{
-			if (!(inGameObject != gameObject))
+			if (inGameObject == gameObject)
 			{
 				chargeAnimator.ShakingMode = ChargeAnimator.Mode.ShakingOnBoard;
 			}
@@ -63,7 +63,7 @@ namespace Assets.Scripts.Controllers
 
 		public void Handle(Events.InitializeLaunchCharge tevent, GameObject inGameObject)
 		{
-			if (!(inGameObject != gameObject))
+			if (inGameObject == gameObject)
 			{
 				// Only this handler calls Initialize. ReturnOnBoardCharge and LowSpeedCharge use
 				// chargeAnimator, so a charge must pass through this handler first.
@@ -74,17 +74,17 @@ namespace Assets.Scripts.Controllers
 
 		public void Handle(Events.LaunchCharge tevent, GameObject inGameObject)
 		{
-			if (!(inGameObject != gameObject))
+			if (inGameObject == gameObject)
 			{
 				chargeAnimator.ShakingMode = ChargeAnimator.Mode.None;
-				gameObject.SetActive2DColliders(state: true);
-				gameObject.SetActiveParticleSystem(state: true);
+				gameObject.SetActive2DColliders(true);
+				gameObject.SetActiveParticleSystem(true);
 			}
 		}
 
 		public void Handle(Events.LowSpeedCharge tevent, GameObject inGameObject)
 		{
-			if (!(inGameObject != gameObject))
+			if (inGameObject == gameObject)
 			{
 				chargeAnimator.ShakingMode = ChargeAnimator.Mode.DestroyShaking;
 			}
@@ -100,12 +100,12 @@ namespace Assets.Scripts.Controllers
 					go.GetComponent<SpriteRenderer>().enabled = false;
 				}
 			});
-			gameObject.SetActive2DColliders(state: false);
+			gameObject.SetActive2DColliders(false);
 		}
 
 		public void Handle(Events.DestroyCharge tevent, GameObject inGameObject)
 		{
-			if (!(inGameObject != gameObject))
+			if (inGameObject == gameObject)
 			{
 				if (SparkParticleSystem != null)
 				{
@@ -125,7 +125,7 @@ namespace Assets.Scripts.Controllers
 
 		public void Handle(Events.ActivateDustCharge tevent, GameObject inGameObject)
 		{
-			if (!(inGameObject != gameObject))
+			if (inGameObject == gameObject)
 			{
 				if (SparkParticleSystem != null)
 				{

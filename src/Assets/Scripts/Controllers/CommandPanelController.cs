@@ -45,11 +45,10 @@ namespace Assets.Scripts.Controllers
 			leftBoardPivotPosition = gameObjectCache.GetSingleGameObjectChecked(GameObjectTypes.ElectronLeftBoardPivot).transform.position;
 			rightBoardPivotPosition = gameObjectCache.GetSingleGameObjectChecked(GameObjectTypes.PositronRightBoardPivot).transform
 				.position;
-			GameObject singleGameObjectChecked = gameObjectCache.GetSingleGameObjectChecked(GameObjectTypes.Level);
-			gameObjectPool = singleGameObjectChecked.GetInterfaceChecked<IGameObjectPool<GameObjectTypes>>();
+			gameObjectPool = gameObjectCache.GetSingleGameObjectChecked(GameObjectTypes.Level).GetInterfaceChecked<IGameObjectPool<GameObjectTypes>>();
 			// The bomb button stays hidden until SetBombButtonStateCommandPanel shows it.
 			bombButton = gameObjectCache.GetSingleGameObject(GameObjectTypes.BombButton);
-			bombButton.SetActive(value: false);
+			bombButton.SetActive(false);
 		}
 
 		private void InitializeCenterPosition()
@@ -61,23 +60,23 @@ namespace Assets.Scripts.Controllers
 
 		private void DrawChargesOnBoard()
 		{
-			int num = charges.Count;
-			if (num > 0)
+			int count = charges.Count;
+			if (count > 0)
 			{
 				// Charges are spaced 4 units apart and the center index is skipped. Example with
 				// center 2: index 1 sits at the left pivot, index 0 at left pivot minus 4 on x,
 				// index 3 at the right pivot and index 4 at right pivot plus 4.
-				int num2 = centerPosition - 1;
-				for (int i = 0; i <= num2; i++)
+				int lastLeft = centerPosition - 1;
+				for (int i = 0; i <= lastLeft; i++)
 				{
-					GameObject gameObject = charges[i];
-					gameObject.transform.position = leftBoardPivotPosition - new Vector3(4f * (float)(num2 - i), 0f, 0f);
+					GameObject charge = charges[i];
+					charge.transform.position = leftBoardPivotPosition - new Vector3(4f * (lastLeft - i), 0f, 0f);
 				}
-				int num3 = centerPosition + 1;
-				for (int j = num3; j < num; j++)
+				int firstRight = centerPosition + 1;
+				for (int j = firstRight; j < count; j++)
 				{
-					GameObject gameObject2 = charges[j];
-					gameObject2.transform.position = rightBoardPivotPosition + new Vector3(4f * (float)(j - num3), 0f, 0f);
+					GameObject charge = charges[j];
+					charge.transform.position = rightBoardPivotPosition + new Vector3(4f * (j - firstRight), 0f, 0f);
 				}
 			}
 		}
@@ -88,7 +87,7 @@ namespace Assets.Scripts.Controllers
 			{
 				selectedCharge = charges[centerPosition];
 				selectedCharge.transform.position = chargePivotPointPosition;
-				selectedCharge.SetActive(value: true);
+				selectedCharge.SetActive(true);
 				aggregator.Publish(InitializeLaunchCharge.Tag, selectedCharge);
 			}
 		}
@@ -98,35 +97,35 @@ namespace Assets.Scripts.Controllers
 			// Entries with a count of zero or less are skipped. For each other entry, the scan
 			// starts after the previous block and stops at the first charge of a different type,
 			// or at the end. The new block is inserted at that index.
-			int num = -1;
+			int index = -1;
 			foreach (ChargeCount chargeCount in chargesCount)
 			{
 				if (chargeCount.Count <= 0)
 				{
 					continue;
 				}
-				GameObjectTypes gameObjectTypes = GameObjectTypes.Empty;
-				GameObject gameObject;
+				GameObjectTypes chargeType = GameObjectTypes.Empty;
+				GameObject charge;
 				do
 				{
-					num++;
-					gameObject = ((num < charges.Count) ? charges[num] : null);
-					if (gameObject != null)
+					index++;
+					charge = (index < charges.Count) ? charges[index] : null;
+					if (charge != null)
 					{
-						gameObjectTypes = gameObject.GetGameObjectType<GameObjectTypes>();
+						chargeType = charge.GetGameObjectType<GameObjectTypes>();
 					}
 				}
-				while (gameObjectTypes == chargeCount.ChargeType && gameObject != null);
+				while (chargeType == chargeCount.ChargeType && charge != null);
 				for (int j = 0; j < chargeCount.Count; j++)
 				{
-					gameObject = gameObjectPool.GetObjectFromPool(chargeCount.ChargeType);
-					gameObject.SetActive(value: true);
-					charges.Insert(num, gameObject);
-					aggregator.Publish(InitializeOnBoardCharge.Tag, gameObject);
+					charge = gameObjectPool.GetObjectFromPool(chargeCount.ChargeType);
+					charge.SetActive(true);
+					charges.Insert(index, charge);
+					aggregator.Publish(InitializeOnBoardCharge.Tag, charge);
 				}
-				// Leaves num on the last inserted index, so the next scan starts right after this
-				// block.
-				num += (int)chargeCount.Count - 1;
+				// Leaves index on the last inserted charge, so the next scan starts right after
+				// this block.
+				index += (int)chargeCount.Count - 1;
 			}
 			if (selectedCharge != null)
 			{
@@ -272,16 +271,16 @@ namespace Assets.Scripts.Controllers
 
 		public void Handle(AddNewChargesOnBoard tevent, ChargeCount[] inChargeCounts)
 		{
-			bool flag = charges.Count > 0;
+			bool hadCharges = charges.Count > 0;
 			AddCharges(inChargeCounts);
 			// The launch charge is drawn only when the board was empty before. Otherwise the
 			// current selection stays at the pivot.
-			if (!flag && charges.Count > 0)
+			if (!hadCharges && charges.Count > 0)
 			{
 				InitializeCenterPosition();
 			}
 			DrawChargesOnBoard();
-			if (!flag && charges.Count > 0)
+			if (!hadCharges && charges.Count > 0)
 			{
 				DrawLaunchCharge();
 			}

@@ -18,10 +18,10 @@ namespace Assets.Scripts.Controllers
 			int childCount = gameObject.transform.childCount;
 			for (int i = 0; i < childCount; i++)
 			{
-				GameObject gameObject = this.gameObject.transform.GetChild(i).gameObject;
-				if (gameObject.name == "Glow")
+				GameObject child = gameObject.transform.GetChild(i).gameObject;
+				if (child.name == "Glow")
 				{
-					glow = gameObject.GetComponent<SpriteRenderer>();
+					glow = child.GetComponent<SpriteRenderer>();
 				}
 			}
 		}

@@ -33,26 +33,26 @@ namespace Assets.Scripts.Controllers
 			int childCount = gameObject.transform.childCount;
 			for (int i = 0; i < childCount; i++)
 			{
-				GameObject gameObject = this.gameObject.transform.GetChild(i).gameObject;
-				if (gameObject.name == "Explosion Particle System")
+				GameObject child = gameObject.transform.GetChild(i).gameObject;
+				if (child.name == "Explosion Particle System")
 				{
-					explose = gameObject.GetComponent<ParticleSystem>();
+					explose = child.GetComponent<ParticleSystem>();
 				}
-				if (gameObject.name == "Back")
+				if (child.name == "Back")
 				{
-					backSprite = gameObject.GetComponent<SpriteRenderer>();
+					backSprite = child.GetComponent<SpriteRenderer>();
 				}
-				if (gameObject.name == "Shadow")
+				if (child.name == "Shadow")
 				{
-					shadowSprite = gameObject.GetComponent<SpriteRenderer>();
+					shadowSprite = child.GetComponent<SpriteRenderer>();
 				}
-				if (gameObject.name == "Ray")
+				if (child.name == "Ray")
 				{
-					ray = gameObject;
+					ray = child;
 				}
-				if (gameObject.name == "Ring")
+				if (child.name == "Ring")
 				{
-					ring = gameObject;
+					ring = child;
 				}
 			}
 		}

@@ -30,14 +30,14 @@ namespace Assets.Scripts.Controllers
 			int childCount = gameObject.transform.childCount;
 			for (int i = 0; i < childCount; i++)
 			{
-				GameObject gameObject = this.gameObject.transform.GetChild(i).gameObject;
-				if (gameObject.name == "Turbine")
+				GameObject child = gameObject.transform.GetChild(i).gameObject;
+				if (child.name == "Turbine")
 				{
-					Turbine = gameObject;
+					Turbine = child;
 				}
-				if (gameObject.name == "IndicatorOn")
+				if (child.name == "IndicatorOn")
 				{
-					IndicatorOn = gameObject.GetComponent<SpriteRenderer>();
+					IndicatorOn = child.GetComponent<SpriteRenderer>();
 				}
 			}
 		}
@@ -52,11 +52,11 @@ namespace Assets.Scripts.Controllers
 				Killed = true;
 				aggregator.Publish(Event<TurbineOnEvent>.Tag);
 				startT = Time.timeSinceLevelLoad;
-				StartCoroutine(En1());
+				StartCoroutine(WaitBeforeSpin());
 			}
 		}
 
-		private System.Collections.IEnumerator En1()
+		private System.Collections.IEnumerator WaitBeforeSpin()
 		{
 			while (true)
 			{
@@ -68,29 +68,29 @@ namespace Assets.Scripts.Controllers
 				yield return null;
 			}
 			startT = Time.timeSinceLevelLoad;
-			StartCoroutine(En2());
+			StartCoroutine(SpinTurbine());
 		}
 
-		private System.Collections.IEnumerator En2()
+		private System.Collections.IEnumerator SpinTurbine()
 		{
-			float rz;
-			float sz;
+			float angleZ;
+			float step;
 			// The loop never exits, so the spin lasts until the object is destroyed or
 			// deactivated.
 			while (true)
 			{
-				rz = Turbine.transform.localEulerAngles.z;
+				angleZ = Turbine.transform.localEulerAngles.z;
 				// Step in degrees for this frame. The ramp term is added per frame, not scaled by
 				// deltaTime. It grows with elapsed time up to 1.5 × 2.5 = 3.75 and then holds.
 				// Example: 0.6 s in, the step is deltaTime + 1.5.
-				sz = Time.deltaTime * 1f;
+				step = Time.deltaTime * 1f;
 				if (Time.timeSinceLevelLoad < startT + rotateAccelerationT)
 				{
-					sz += (Time.timeSinceLevelLoad - startT) * rotateAccelerationK;
+					step += (Time.timeSinceLevelLoad - startT) * rotateAccelerationK;
 				}
 				else
 				{
-					sz += rotateAccelerationT * rotateAccelerationK;
+					step += rotateAccelerationT * rotateAccelerationK;
 					IndicatorOn.enabled = true;
 					// TurbineOnEvent is published once on the hit, and once more when spin-up
 					// ends.
@@ -101,7 +101,7 @@ namespace Assets.Scripts.Controllers
 						publishEvent = true;
 					}
 				}
-				Turbine.transform.localEulerAngles = new Vector3(0f, 0f, rz + sz);
+				Turbine.transform.localEulerAngles = new Vector3(0f, 0f, angleZ + step);
 				yield return null;
 			}
 		}

@@ -49,11 +49,11 @@ namespace Assets.Scripts.Controllers
                 var rnd2 = UnityEngine.Random.value;
                 // Each axis is moved by a random amount of up to maxShift either way. startX and
                 // startY stay the centre of the drift.
-                var RND = (rnd1 > 0.5 ? startX + rnd2 * maxShiftX : startX - rnd2 * maxShiftX);
+                var postX = (rnd1 > 0.5 ? startX + rnd2 * maxShiftX : startX - rnd2 * maxShiftX);
                 rnd1 = UnityEngine.Random.value;
                 rnd2 = UnityEngine.Random.value;
-                var RND1 = (rnd1 > 0.5 ? startY + rnd2 * maxShiftY : startY - rnd2 * maxShiftY);
-                gameObject.transform.position = new Vector3(RND, RND1);
+                var postY = (rnd1 > 0.5 ? startY + rnd2 * maxShiftY : startY - rnd2 * maxShiftY);
+                gameObject.transform.position = new Vector3(postX, postY);
                 startvector = gameObject.transform.position;
                 rnd1 = UnityEngine.Random.value;
                 rightMove = rnd1 > 0.5;

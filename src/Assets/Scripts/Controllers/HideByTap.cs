@@ -16,17 +16,17 @@ namespace Assets.Scripts.Controllers
 
         public void Handle(TouchPressedEvent tevent, float x, float y)
         {
-            foreach (var gameObject in HideObjects)
+            foreach (var hideObject in HideObjects)
             {
-                gameObject.SetActive(false);
+                hideObject.SetActive(false);
             }
         }
 
         public void Handle(TouchMoveEvent tevent, float x, float y)
         {
-            foreach (var gameObject in HideObjects)
+            foreach (var hideObject in HideObjects)
             {
-                gameObject.SetActive(false);
+                hideObject.SetActive(false);
             }
         }
     }

@@ -12,7 +12,7 @@ namespace Assets.Scripts.Controllers
     {
         private RectTransform rTransform;
 
-        public void Handle(LengthChangedEvent tevent, ArrowSource source, float arg1)
+        public void Handle(LengthChangedEvent tevent, ArrowSource source, float length)
         {
             // The RectTransform is looked up lazily on the first event and cached.
             if (this.rTransform == null)
@@ -21,7 +21,7 @@ namespace Assets.Scripts.Controllers
             }
             // Width shrinks 8.3 units per unit of length from 768; e.g. length 50 gives 768-415 =
             // 353.
-            float x = 768 - arg1 * 8.3f;
+            float x = 768 - length * 8.3f;
             // Lengths above about 92.5 would give negative width, so the width is clamped at zero.
             if (x < 0)
             {

@@ -19,9 +19,8 @@ namespace Assets.Scripts.Managers
 
         void Start()
         {
-            var _child = transform.FindChild("Particle System");
-            var _temp = _child == null ? null : _child.gameObject;
-            TraceParticleSystem = _temp == null ? null : _temp.GetComponent<ParticleSystem>();
+            var child = transform.FindChild("Particle System");
+            TraceParticleSystem = child == null ? null : child.GetComponent<ParticleSystem>();
             RBody = gameObject.GetComponent<Rigidbody2D>();
 
             if (TraceParticleSystem != null)

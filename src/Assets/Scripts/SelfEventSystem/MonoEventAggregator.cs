@@ -137,16 +137,16 @@ namespace Assets.Scripts.SelfEventSystem
                     {
                         var type = x.Key;
                         Add(type, x.Value);
-                        List<HandlerForType> envHandlers;
+                        List<HandlerForType> handlersOfObject;
                         // The object's entry is created only once a first delegate exists. An
                         // object with no matching interfaces is never recorded, so each Subscribe
                         // call for it scans it again.
-                        if (!objectHandlers.TryGetValue(handler, out envHandlers))
+                        if (!objectHandlers.TryGetValue(handler, out handlersOfObject))
                         {
-                            envHandlers = new List<HandlerForType>();
-                            objectHandlers.Add(handler, envHandlers);
+                            handlersOfObject = new List<HandlerForType>();
+                            objectHandlers.Add(handler, handlersOfObject);
                         }
-                        envHandlers.Add(new HandlerForType(type, x.Value));
+                        handlersOfObject.Add(new HandlerForType(type, x.Value));
                     }
                 }
             }
@@ -165,10 +165,10 @@ namespace Assets.Scripts.SelfEventSystem
             /// </summary>
             public void Remove(object handler)
             {
-                List<HandlerForType> envHandlers;
-                if (objectHandlers.TryGetValue(handler, out envHandlers))
+                List<HandlerForType> handlersOfObject;
+                if (objectHandlers.TryGetValue(handler, out handlersOfObject))
                 {
-                    foreach (var x in envHandlers)
+                    foreach (var x in handlersOfObject)
                     {
                         // Removes the exact delegate instances stored at subscribe time, so
                         // matching here does not depend on building new delegates.

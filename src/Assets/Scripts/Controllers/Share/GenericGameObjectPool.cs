@@ -35,21 +35,21 @@ namespace Assets.Scripts.Controllers.Share
                 var count = PrefabPools.Count();
                 for (var i = 0; i < count; i++)
                 {
-                    var prefabPool = PrefabPools[i];
-                    prefabPool.PrefabPool = diFactory.Create<PrefabPool>(prefabPool.Prefab, prefabPool.InitialCount);
-                    prefabPool.PrefabPool.OnGetObjectFromPoolEvent += gObject =>
+                    var poolElement = PrefabPools[i];
+                    poolElement.PrefabPool = diFactory.Create<PrefabPool>(poolElement.Prefab, poolElement.InitialCount);
+                    poolElement.PrefabPool.OnGetObjectFromPoolEvent += gObject =>
                     {
                         aggregator.Publish<GetObjectFromPoolEvent, GameObject>(GetObjectFromPoolEvent.Tag, gObject);
                     }
                         ;
-                    prefabPool.PrefabPool.OnPutObjectToPoolEvent += gObject =>
+                    poolElement.PrefabPool.OnPutObjectToPoolEvent += gObject =>
                     {
                         aggregator.Publish<ReturnObjectToPoolEvent, GameObject>(ReturnObjectToPoolEvent.Tag, gObject);
                     }
                         ;
                     // An object returned to a pool it does not belong to is destroyed instead of
                     // kept.
-                    prefabPool.PrefabPool.OnPutObjectToPoolNotExistsEvent += gObject => {
+                    poolElement.PrefabPool.OnPutObjectToPoolNotExistsEvent += gObject => {
                             Destroy(gObject);
                        };
                 }
@@ -71,10 +71,10 @@ namespace Assets.Scripts.Controllers.Share
             if (PrefabPools != null)
             {
                 // If two elements share a type, the first one in the array wins.
-                var gObject = PrefabPools.FirstOrDefault(p => p.GameObjectType.Equals(gameObjectType));
-                if (gObject != null)
+                var poolElement = PrefabPools.FirstOrDefault(p => p.GameObjectType.Equals(gameObjectType));
+                if (poolElement != null)
                 {
-                    return gObject.Prefab;
+                    return poolElement.Prefab;
                 }
             }
 
@@ -89,10 +89,10 @@ namespace Assets.Scripts.Controllers.Share
         {
             if (PrefabPools != null && prefabsCreates)
             {
-                var gObject = PrefabPools.FirstOrDefault(p => p.GameObjectType.Equals(gameObjectType));
-                if (gObject != null)
+                var poolElement = PrefabPools.FirstOrDefault(p => p.GameObjectType.Equals(gameObjectType));
+                if (poolElement != null)
                 {
-                    return gObject.PrefabPool.GetObjectFromPool();
+                    return poolElement.PrefabPool.GetObjectFromPool();
                 }
             }
             
@@ -109,10 +109,10 @@ namespace Assets.Scripts.Controllers.Share
             if (gameObject != null && PrefabPools != null && prefabsCreates)
             {
                 var gameObjectType = gameObject.GetInterfaceChecked<IGameObjectType<TGameObjectTypeEnum>>().GameObjectType;
-                var gObject = PrefabPools.FirstOrDefault(p => p.GameObjectType.Equals(gameObjectType));
-                if (gObject != null)
+                var poolElement = PrefabPools.FirstOrDefault(p => p.GameObjectType.Equals(gameObjectType));
+                if (poolElement != null)
                 {
-                    gObject.PrefabPool.ReturnObjectToPool(gameObject);
+                    poolElement.PrefabPool.ReturnObjectToPool(gameObject);
                     return true;
                 }
             }
@@ -127,10 +127,10 @@ namespace Assets.Scripts.Controllers.Share
             if (gameObject != null && PrefabPools != null && prefabsCreates)
             {
                 var gameObjectType = gameObject.GetInterfaceChecked<IGameObjectType<TGameObjectTypeEnum>>().GameObjectType;
-                var gObject = PrefabPools.FirstOrDefault(p => p.GameObjectType.Equals(gameObjectType));
-                if (gObject != null)
+                var poolElement = PrefabPools.FirstOrDefault(p => p.GameObjectType.Equals(gameObjectType));
+                if (poolElement != null)
                 {
-                    gObject.PrefabPool.ProcessChangeStateAction(gameObject, action, undoAction);
+                    poolElement.PrefabPool.ProcessChangeStateAction(gameObject, action, undoAction);
                 }
             }
         }
@@ -142,8 +142,7 @@ namespace Assets.Scripts.Controllers.Share
                 var count = PrefabPools.Count();
                 for (var i = 0; i < count; i++)
                 {
-                    var gObject = PrefabPools[i];
-                    var prefabPool = gObject.PrefabPool;
+                    var prefabPool = PrefabPools[i].PrefabPool;
                     // Skips elements whose pool has not been created.
                     if (prefabPool != null)
                     {
