@@ -34,8 +34,7 @@ public class BackgroundMusicManager : MonoBehaviour
 
     void MusicChanged()
 	{
-		var val = IsMusicOn() ? sourceVolume : 0;		
-        Source.volume = val;
+        Source.volume = IsMusicOn() ? sourceVolume : 0;
     }
 
 	void Awake ()

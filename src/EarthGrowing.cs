@@ -13,13 +13,13 @@ public class EarthGrowing : MonoEventBehavior
 		// raise it 335 units above its scene position.
 		int compLevels = GetCompletedLevels(ChapterId.Basic) + GetCompletedLevels(ChapterId.Classic) + GetCompletedLevels(ChapterId.Advance) + GetCompletedLevels(ChapterId.Royal);
 		RectTransform component = gameObject.GetComponent<RectTransform>();
-		component.localPosition = new Vector3(component.localPosition.x, component.localPosition.y + (float)compLevels*8.375f, component.localPosition.z);
+		component.localPosition = new Vector3(component.localPosition.x, component.localPosition.y + compLevels*8.375f, component.localPosition.z);
 	}
 
 	private int GetCompletedLevels(ChapterId id)
 	{
 		int result = 0;
-		Assets.Scripts.Managers.Level[] levels = levelsManager.GetLevels(id);
+		Level[] levels = levelsManager.GetLevels(id);
 		// Counts only the first 20 levels, so GetLevels must return at least 20 entries for every
 		// chapter.
 		for (int i = 0; i < 20; i++)

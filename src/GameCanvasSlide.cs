@@ -17,8 +17,7 @@ public class GameCanvasSlide : MonoEventBehavior, IEvent, IEvent<SlideWinEvent>,
     public void Handle(SlideWinEvent tevent)
     {
         startSlide = UnityEngine.Time.timeSinceLevelLoad;
-        var routine = Slide();
-        StartCoroutine(routine);
+        StartCoroutine(Slide());
     }
 
     public void Handle(SlideWinEventWithRateScene tevent)
@@ -26,16 +25,14 @@ public class GameCanvasSlide : MonoEventBehavior, IEvent, IEvent<SlideWinEvent>,
         startSlide = UnityEngine.Time.timeSinceLevelLoad;
         // Rate scenes raise the target to 73, and it stays 73 for every later slide of this panel.
         aimPosition = aimPosition2scene;
-        var routine = Slide();
-        StartCoroutine(routine);
+        StartCoroutine(Slide());
     }
 
     public void Handle(SlideWinEventWithCongratulationsAndRateScene tevent)
     {
         startSlide = UnityEngine.Time.timeSinceLevelLoad;
         aimPosition = aimPosition2scene;
-        var routine = Slide();
-        StartCoroutine(routine);
+        StartCoroutine(Slide());
     }
 
     private IEnumerator Slide()

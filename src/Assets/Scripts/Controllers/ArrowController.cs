@@ -163,7 +163,7 @@ namespace Assets.Scripts.Controllers
                 TriangleGameObject.transform.eulerAngles = new Vector3(0, 0, spriteAngle);
                 // The head's centre is pulled back half a head length so its tip lands on
                 // endPoint.
-                Vector2 trianglePosition = new Vector2((float)(endPoint.x - arrowHeight * cos / 2), (float)(endPoint.y - arrowHeight * sin / 2));
+                Vector2 trianglePosition = new Vector2(endPoint.x - arrowHeight * cos / 2, endPoint.y - arrowHeight * sin / 2);
                 TriangleGameObject.transform.position = trianglePosition;
 
                 //compression coeff for lenght 
@@ -171,7 +171,7 @@ namespace Assets.Scripts.Controllers
                 // The body is shortened by 0.8 of the head so it tucks under the head. Its centre
                 // is half of rectLength from the start. Example: length 50, head 10 gives
                 // rectLength 42 and centre 21 along the arrow.
-                Vector2 rectPosition = new Vector2(startPoint.x + (float)(rectLength * cos / 2), startPoint.y + (float)(rectLength * sin / 2));
+                Vector2 rectPosition = new Vector2(startPoint.x + rectLength * cos / 2, startPoint.y + rectLength * sin / 2);
                 // rectHeight and rectOldScale are captured together, so this factor is relative to
                 // the initial size. Example: rectHeight 4 and rectLength 42 give 10.5 times the
                 // initial y scale.

@@ -107,8 +107,7 @@ namespace Assets.Scripts.Controllers
                 {
                     fingerCenter = value;
                     Vector2 direction = (value - StartPoint).normalized;
-                    Vector2 direction2 = direction*FingerGap;
-                    endPoint = (value + direction2);
+                    endPoint = value + direction*FingerGap;
                     RecalcLength();
                     RecalcAngle();
                     Draw();
@@ -198,7 +197,7 @@ namespace Assets.Scripts.Controllers
                 var cos = Mathf.Cos(angleRad);
 
                 TriangleGameObject.transform.eulerAngles = new Vector3(0, 0, spriteAngle);
-                var trianglePosition = new Vector2((float)(endPoint.x - arrowHeight * cos / 2), (float)(endPoint.y - arrowHeight * sin / 2));
+                var trianglePosition = new Vector2(endPoint.x - arrowHeight * cos / 2, endPoint.y - arrowHeight * sin / 2);
                 TriangleGameObject.transform.position = trianglePosition;
 
                 //compression coeff for lenght 
@@ -206,7 +205,7 @@ namespace Assets.Scripts.Controllers
                 HideDots();
                 // This is the body's far end, the full rectLength out, not its middle. Dots are
                 // laid from here back toward the start.
-                var rectEnd = new Vector2(startPoint.x + (float)(rectLength * cos),startPoint.y + (float)(rectLength * sin));
+                var rectEnd = new Vector2(startPoint.x + rectLength * cos,startPoint.y + rectLength * sin);
 
                 var size = minDotSize;
                 var offset = 0f;
@@ -299,8 +298,7 @@ namespace Assets.Scripts.Controllers
                 var direction = (EndPoint - StartPoint).normalized;
                 Vector3 screenPos = Camera.main.WorldToScreenPoint(EndPoint - direction*FingerGap);
                 screenPos = new Vector2(screenPos.x + eventData.delta.x, screenPos.y + eventData.delta.y);
-                screenPos = Camera.main.ScreenToWorldPoint(screenPos);
-                EndPoint = (Vector2)screenPos;
+                EndPoint = Camera.main.ScreenToWorldPoint(screenPos);
             }
         }
 

@@ -45,8 +45,7 @@ namespace Assets.Scripts.Controllers
             TraceParticleSystem.Play();
             // Waits for the emission duration plus the particle lifetime so the last particles
             // live out. A duration of 1 and a lifetime of 0.5 give 1.5 s.
-            var routine = DestroyObject(TraceParticleSystem.duration + TraceParticleSystem.startLifetime, destroyAction);
-            StartCoroutine(routine);
+            StartCoroutine(DestroyObject(TraceParticleSystem.duration + TraceParticleSystem.startLifetime, destroyAction));
         }
 
         private IEnumerator DestroyObject(float delayTime, Action destroyAction)

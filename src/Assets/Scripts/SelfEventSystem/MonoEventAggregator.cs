@@ -264,7 +264,7 @@ namespace Assets.Scripts.SelfEventSystem
             // ToList takes a snapshot, so handlers may subscribe or unsubscribe during dispatch
             // without breaking the loop. A handler added during dispatch is first called on the
             // next Publish.
-            var actions = handlerContainer.Get((typeof(TEvent))).ToList();
+            var actions = handlerContainer.Get(typeof(TEvent)).ToList();
             for (int i = 0; i < actions.Count; i++)
             {
                 var action = (HandleDelegate<TEvent>)actions[i];
@@ -282,7 +282,7 @@ namespace Assets.Scripts.SelfEventSystem
         public void Publish<TEvent, TArg1>(Func<GameObject, bool> filterFunc, TEvent targetEvent, TArg1 arg1)
             where TEvent : Event<TEvent, TArg1>
         {
-            var actions = handlerContainer.Get((typeof(TEvent))).ToList();
+            var actions = handlerContainer.Get(typeof(TEvent)).ToList();
             for (int i = 0; i < actions.Count; i++)
             {
                 var action = (HandleDelegate<TEvent, TArg1>)actions[i];
@@ -296,7 +296,7 @@ namespace Assets.Scripts.SelfEventSystem
             TArg2 arg2)
             where TEvent : Event<TEvent, TArg1, TArg2>
         {
-            var actions = handlerContainer.Get((typeof(TEvent))).ToList();
+            var actions = handlerContainer.Get(typeof(TEvent)).ToList();
             for (int i = 0; i < actions.Count; i++)
             {
                 var action = (HandleDelegate<TEvent, TArg1, TArg2>)actions[i];
@@ -309,7 +309,7 @@ namespace Assets.Scripts.SelfEventSystem
         public void Publish<TEvent, TArg1, TArg2, TArg3>(Func<GameObject, bool> filterFunc, TEvent targetEvent,
             TArg1 arg1, TArg2 arg2, TArg3 arg3) where TEvent : Event<TEvent, TArg1, TArg2, TArg3>
         {
-            var actions = handlerContainer.Get((typeof(TEvent))).ToList();
+            var actions = handlerContainer.Get(typeof(TEvent)).ToList();
             for (int i = 0; i < actions.Count; i++)
             {
                 var action = (HandleDelegate<TEvent, TArg1, TArg2, TArg3>)actions[i];
@@ -322,7 +322,7 @@ namespace Assets.Scripts.SelfEventSystem
         public void Publish<TEvent, TArg1, TArg2, TArg3, TArg4>(Func<GameObject, bool> filterFunc, TEvent targetEvent,
             TArg1 arg1, TArg2 arg2, TArg3 arg3, TArg4 arg4) where TEvent : Event<TEvent, TArg1, TArg2, TArg3, TArg4>
         {
-            var actions = handlerContainer.Get((typeof(TEvent))).ToList();
+            var actions = handlerContainer.Get(typeof(TEvent)).ToList();
             for (int i = 0; i < actions.Count; i++)
             {
                 var action = (HandleDelegate<TEvent, TArg1, TArg2, TArg3, TArg4>)actions[i];
@@ -336,7 +336,7 @@ namespace Assets.Scripts.SelfEventSystem
             TEvent targetEvent, TArg1 arg1, TArg2 arg2, TArg3 arg3, TArg4 arg4, TArg5 arg5)
             where TEvent : Event<TEvent, TArg1, TArg2, TArg3, TArg4, TArg5>
         {
-            var actions = handlerContainer.Get((typeof(TEvent))).ToList();
+            var actions = handlerContainer.Get(typeof(TEvent)).ToList();
             for (int i = 0; i < actions.Count; i++)
             {
                 var action = (HandleDelegate<TEvent, TArg1, TArg2, TArg3, TArg4, TArg5>)actions[i];
@@ -348,13 +348,12 @@ namespace Assets.Scripts.SelfEventSystem
 
         public void Publish<TEvent>(GameObject target, TEvent targetEvent) where TEvent : Event<TEvent>
         {
-            var actions = handlerContainer.Get((typeof(TEvent))).ToList();
+            var actions = handlerContainer.Get(typeof(TEvent)).ToList();
             // Iterates the snapshot backwards. HashSet order is unspecified, so no caller can rely
             // on any particular call order.
             for (int i = actions.Count - 1; i >= 0; i--)
             {
-                var instance = actions[i];
-                var action = (HandleDelegate<TEvent>)instance;
+                var action = (HandleDelegate<TEvent>)actions[i];
                 var mono = action.Target as MonoBehaviour;
                 if (mono != null)
                     if (mono.gameObject == target)
@@ -365,11 +364,10 @@ namespace Assets.Scripts.SelfEventSystem
         public void Publish<TEvent, TArg1>(GameObject target, TEvent targetEvent, TArg1 arg1)
             where TEvent : Event<TEvent, TArg1>
         {
-            var actions = handlerContainer.Get((typeof(TEvent))).ToList();
+            var actions = handlerContainer.Get(typeof(TEvent)).ToList();
             for (int i = actions.Count - 1; i >= 0; i--)
             {
-                var instance = actions[i];
-                var action = (HandleDelegate<TEvent, TArg1>)instance;
+                var action = (HandleDelegate<TEvent, TArg1>)actions[i];
                 var mono = action.Target as MonoBehaviour;
                 if (mono != null)
                     if (mono.gameObject == target)
@@ -380,11 +378,10 @@ namespace Assets.Scripts.SelfEventSystem
         public void Publish<TEvent, TArg1, TArg2>(GameObject target, TEvent targetEvent, TArg1 arg1, TArg2 arg2)
             where TEvent : Event<TEvent, TArg1, TArg2>
         {
-            var actions = handlerContainer.Get((typeof(TEvent))).ToList();
+            var actions = handlerContainer.Get(typeof(TEvent)).ToList();
             for (int i = actions.Count - 1; i >= 0; i--)
             {
-                var instance = actions[i];
-                var action = (HandleDelegate<TEvent, TArg1, TArg2>)instance;
+                var action = (HandleDelegate<TEvent, TArg1, TArg2>)actions[i];
                 var mono = action.Target as MonoBehaviour;
                 if (mono != null)
                     if (mono.gameObject == target)
@@ -395,11 +392,10 @@ namespace Assets.Scripts.SelfEventSystem
         public void Publish<TEvent, TArg1, TArg2, TArg3>(GameObject target, TEvent targetEvent, TArg1 arg1, TArg2 arg2,
             TArg3 arg3) where TEvent : Event<TEvent, TArg1, TArg2, TArg3>
         {
-            var actions = handlerContainer.Get((typeof(TEvent))).ToList();
+            var actions = handlerContainer.Get(typeof(TEvent)).ToList();
             for (int i = actions.Count - 1; i >= 0; i--)
             {
-                var instance = actions[i];
-                var action = (HandleDelegate<TEvent, TArg1, TArg2, TArg3>)instance;
+                var action = (HandleDelegate<TEvent, TArg1, TArg2, TArg3>)actions[i];
                 var mono = action.Target as MonoBehaviour;
                 if (mono != null)
                     if (mono.gameObject == target)
@@ -410,11 +406,10 @@ namespace Assets.Scripts.SelfEventSystem
         public void Publish<TEvent, TArg1, TArg2, TArg3, TArg4>(GameObject target, TEvent targetEvent, TArg1 arg1,
             TArg2 arg2, TArg3 arg3, TArg4 arg4) where TEvent : Event<TEvent, TArg1, TArg2, TArg3, TArg4>
         {
-            var actions = handlerContainer.Get((typeof(TEvent))).ToList();
+            var actions = handlerContainer.Get(typeof(TEvent)).ToList();
             for (int i = actions.Count - 1; i >= 0; i--)
             {
-                var instance = actions[i];
-                var action = (HandleDelegate<TEvent, TArg1, TArg2, TArg3, TArg4>)instance;
+                var action = (HandleDelegate<TEvent, TArg1, TArg2, TArg3, TArg4>)actions[i];
                 var mono = action.Target as MonoBehaviour;
                 if (mono != null)
                     if (mono.gameObject == target)
@@ -426,11 +421,10 @@ namespace Assets.Scripts.SelfEventSystem
             TArg1 arg1, TArg2 arg2, TArg3 arg3, TArg4 arg4, TArg5 arg5)
             where TEvent : Event<TEvent, TArg1, TArg2, TArg3, TArg4, TArg5>
         {
-            var actions = handlerContainer.Get((typeof(TEvent))).ToList();
+            var actions = handlerContainer.Get(typeof(TEvent)).ToList();
             for (int i = actions.Count - 1; i >= 0; i--)
             {
-                var instance = actions[i];
-                var action = (HandleDelegate<TEvent, TArg1, TArg2, TArg3, TArg4, TArg5>)instance;
+                var action = (HandleDelegate<TEvent, TArg1, TArg2, TArg3, TArg4, TArg5>)actions[i];
                 var mono = action.Target as MonoBehaviour;
                 if (mono != null)
                     if (mono.gameObject == target)
@@ -443,7 +437,7 @@ namespace Assets.Scripts.SelfEventSystem
             // Enumerates a snapshot, with no MonoBehaviour check. Every delegate for the type is
             // invoked, and a handler may subscribe or unsubscribe for this same type during
             // dispatch.
-            foreach (var instance in handlerContainer.Get((typeof(TEvent))).ToList())
+            foreach (var instance in handlerContainer.Get(typeof(TEvent)).ToList())
             {
                 // The cast assumes the stored delegate is a HandleDelegate of this exact arity. A
                 // delegate of any other type stored under the key throws InvalidCastException
@@ -455,7 +449,7 @@ namespace Assets.Scripts.SelfEventSystem
 
         public void Publish<TEvent, TArg1>(TEvent targetEvent, TArg1 arg1) where TEvent : Event<TEvent, TArg1>
         {
-            foreach (var instance in handlerContainer.Get((typeof(TEvent))).ToList())
+            foreach (var instance in handlerContainer.Get(typeof(TEvent)).ToList())
             {
                 var action = (HandleDelegate<TEvent, TArg1>)instance;
                 action(targetEvent, arg1);
@@ -465,7 +459,7 @@ namespace Assets.Scripts.SelfEventSystem
         public void Publish<TEvent, TArg1, TArg2>(TEvent targetEvent, TArg1 arg1, TArg2 arg2)
             where TEvent : Event<TEvent, TArg1, TArg2>
         {
-            foreach (var instance in handlerContainer.Get((typeof(TEvent))).ToList())
+            foreach (var instance in handlerContainer.Get(typeof(TEvent)).ToList())
             {
                 var action = (HandleDelegate<TEvent, TArg1, TArg2>)instance;
                 action(targetEvent, arg1, arg2);
@@ -475,7 +469,7 @@ namespace Assets.Scripts.SelfEventSystem
         public void Publish<TEvent, TArg1, TArg2, TArg3>(TEvent targetEvent, TArg1 arg1, TArg2 arg2, TArg3 arg3)
             where TEvent : Event<TEvent, TArg1, TArg2, TArg3>
         {
-            foreach (var instance in handlerContainer.Get((typeof(TEvent))).ToList())
+            foreach (var instance in handlerContainer.Get(typeof(TEvent)).ToList())
             {
                 var action = (HandleDelegate<TEvent, TArg1, TArg2, TArg3>)instance;
                 action(targetEvent, arg1, arg2, arg3);
@@ -485,7 +479,7 @@ namespace Assets.Scripts.SelfEventSystem
         public void Publish<TEvent, TArg1, TArg2, TArg3, TArg4>(TEvent targetEvent, TArg1 arg1, TArg2 arg2, TArg3 arg3,
             TArg4 arg4) where TEvent : Event<TEvent, TArg1, TArg2, TArg3, TArg4>
         {
-            foreach (var instance in handlerContainer.Get((typeof(TEvent))).ToList())
+            foreach (var instance in handlerContainer.Get(typeof(TEvent)).ToList())
             {
                 var action = (HandleDelegate<TEvent, TArg1, TArg2, TArg3, TArg4>)instance;
                 action(targetEvent, arg1, arg2, arg3, arg4);
@@ -495,7 +489,7 @@ namespace Assets.Scripts.SelfEventSystem
         public void Publish<TEvent, TArg1, TArg2, TArg3, TArg4, TArg5>(TEvent targetEvent, TArg1 arg1, TArg2 arg2,
             TArg3 arg3, TArg4 arg4, TArg5 arg5) where TEvent : Event<TEvent, TArg1, TArg2, TArg3, TArg4, TArg5>
         {
-            foreach (var instance in handlerContainer.Get((typeof(TEvent))).ToList())
+            foreach (var instance in handlerContainer.Get(typeof(TEvent)).ToList())
             {
                 var action = (HandleDelegate<TEvent, TArg1, TArg2, TArg3, TArg4, TArg5>)instance;
                 action(targetEvent, arg1, arg2, arg3, arg4, arg5);
