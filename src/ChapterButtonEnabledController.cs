@@ -21,7 +21,7 @@ public class ChapterButtonEnabledController : MonoEventBehavior
         var complitedLevelsCount = 0;
 
         // Counts exactly the first 20 levels, so levels must have at least 20 entries.
-        for (int i = 0; i < 20; i++)
+        for (int i = 0; i < Constants.LevelsCountInChapter; i++)
         {
             complitedLevelsCount += levelsManager.IsLevelComplited(levels[i]) ? 1 : 0;
         }

@@ -22,7 +22,7 @@ public class EarthGrowing : MonoEventBehavior
 		Level[] levels = levelsManager.GetLevels(id);
 		// Counts only the first 20 levels, so GetLevels must return at least 20 entries for every
 		// chapter.
-		for (int i = 0; i < 20; i++)
+		for (int i = 0; i < Constants.LevelsCountInChapter; i++)
 		{
 			result += (levelsManager.IsLevelComplited(levels[i]) ? 1 : 0);
 		}

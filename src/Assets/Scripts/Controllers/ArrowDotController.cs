@@ -211,7 +211,7 @@ namespace Assets.Scripts.Controllers
                 var offset = 0f;
                 // Beyond maxDotsLength, the extra length is split over the 9 intervals between 10
                 // dots. Example: maxDotsLength 21.8, rectLength 30.8 gives gap 1 + 0.2 = 1.2.
-                var gap = rectLength > maxDotsLength ? (rectLength - maxDotsLength)/9f + minDotsInterval : minDotsInterval;
+                var gap = rectLength > maxDotsLength ? (rectLength - maxDotsLength)/(maxDots - 1) + minDotsInterval : minDotsInterval;
                 for (int i = 0; i < maxDots; i++)
                 {
                     Vector2 rectPosition = new Vector2(rectEnd.x - offset * cos, rectEnd.y - offset * sin);
@@ -259,9 +259,9 @@ namespace Assets.Scripts.Controllers
             maxDotsLength = maxDotsLength*maxDots/2 + (maxDots - 1)*minDotsInterval;
             // Size step so that 10 dots run from min to max over 9 steps. Example: (3-1)/9 ≈
             // 0.222, so dot 9 is size 3.
-            dotsGap = (maxDotSize-minDotSize)/9f;
+            dotsGap = (maxDotSize-minDotSize)/(maxDots - 1);
 
-            prefabPool = diFactory.Create<PrefabPool>(DotGameObject, 11);
+            prefabPool = diFactory.Create<PrefabPool>(DotGameObject, maxDots + 1);
 
             float scale = minDotSize;
             // The parking spot keeps the prefab's z so depth is unchanged.

@@ -25,7 +25,7 @@ namespace Assets.Scripts.Controllers
             Image image = this.GetComponentChecked<Image>();
             // Share of finished levels against a fixed 20 per chapter, as 0..100; 5 done gives 25.
             // A chapter with more than 20 levels can exceed 100.
-            float percent = (count / 20f) * 100;
+            float percent = (count / (float)Constants.LevelsCountInChapter) * 100;
             image.sprite = GetCropSpriteWidthByPercent(defaultSprite, percent);
 
             RectTransform rect = this.GetComponentChecked<RectTransform>();

@@ -88,7 +88,7 @@ namespace Assets.Scripts.Controllers
 
                         // The column position advances only when a button was placed, so a missing
                         // level shifts the rest of that row left instead of leaving a hole.
-                        currentLeftIndent += buttonSize + (gorizontalIndent/(colCount+1));
+                        currentLeftIndent += buttonSize + gorizontalIndentBetwenButton;
                     }
 
                     // The index advances for every cell, so each grid cell stands for a fixed
@@ -96,7 +96,7 @@ namespace Assets.Scripts.Controllers
                     index++;
                 }
 
-                verticalIndentBetwenButton += buttonSize + (gorizontalIndent / (colCount + 1));
+                verticalIndentBetwenButton += buttonSize + gorizontalIndentBetwenButton;
             }
         }
     }
