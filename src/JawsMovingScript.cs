@@ -33,8 +33,8 @@ public class JawsMovingScript : MonoBehaviour
             // way. An offset of 20 gives each a 40° sweep.
             startvector1 = new Vector3(pivot1.transform.localEulerAngles.x, pivot1.transform.localEulerAngles.y, pivot1.transform.localEulerAngles.z + offsetAngle);
             endvector1 = new Vector3(pivot1.transform.localEulerAngles.x, pivot1.transform.localEulerAngles.y, pivot1.transform.localEulerAngles.z - offsetAngle);
-            startvector2 = new Vector3(pivot2.transform.localEulerAngles.x, pivot2.transform.localEulerAngles.y, pivot2.transform.localEulerAngles.z + -(offsetAngle));
-            endvector2 = new Vector3(pivot2.transform.localEulerAngles.x, pivot2.transform.localEulerAngles.y, pivot2.transform.localEulerAngles.z - -(offsetAngle));
+            startvector2 = new Vector3(pivot2.transform.localEulerAngles.x, pivot2.transform.localEulerAngles.y, pivot2.transform.localEulerAngles.z - offsetAngle);
+            endvector2 = new Vector3(pivot2.transform.localEulerAngles.x, pivot2.transform.localEulerAngles.y, pivot2.transform.localEulerAngles.z + offsetAngle);
             pivot1.transform.localEulerAngles = startvector1;
             pivot2.transform.localEulerAngles = startvector2;
         }

@@ -29,7 +29,7 @@ namespace Assets.Scripts.Controllers
 				spriteRenderer.enabled = rayOn;
 				lastChange = Time.timeSinceLevelLoad;
 				// A ray stays on for 0.5 to 1.5 s and off for 1 to 5 s.
-				delay = ((!rayOn) ? (1f + Random.value * 2f + Random.value * 2f) : (0.5f + Random.value));
+				delay = rayOn ? 0.5f + Random.value : 1f + Random.value * 2f + Random.value * 2f;
 			}
 		}
 	}
